@@ -11,7 +11,7 @@ namespace was.customcontrols
   public class CmovableProgressbar : System.Windows.Forms.UserControl
   {
 
-    public enum BarColor: int {Blue = 0,Green};
+    public enum BarColor: int {Blue = 0,Green,black};
 
     private System.ComponentModel.Container components = null;
     private Button buttonSlider;

@@ -101,7 +101,7 @@ namespace was.pspf.htmlgen
 			// Make sure the destination path exists
 			if (!Directory.Exists(_graphicsPath))
 				Directory.CreateDirectory(_graphicsPath);
-			graphic.Save(_graphicsPath + "\\" + name);
+			graphic.Save((_graphicsPath + "\\" + name).Replace('\\', Path.DirectorySeparatorChar));
 		}
 	}
 }
