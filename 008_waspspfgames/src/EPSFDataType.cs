@@ -1,4 +1,4 @@
-using utilities;
+using was.utilities;
 
 namespace was.pspf.games {
     /// <summary>

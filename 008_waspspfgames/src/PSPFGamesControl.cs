@@ -927,9 +927,8 @@ namespace was.pspf.games
 			string[] files = Directory.GetFiles(src);
 			foreach(string file in files)
 			{
-				// This takes the text after the last backslash, so "C:\x\DATA.BIN" gives
-				// "DATA.BIN".
-				string nixtamilfile = file.Substring(file.LastIndexOf(@"\")+1,file.Length-file.LastIndexOf(@"\")-1);
+				// The file's own name, so "C:\x\DATA.BIN" gives "DATA.BIN".
+				string nixtamilfile = Path.GetFileName(file);
 				try
 				{
 				File.Copy(file,destination + "\\" + nixtamilfile,true);
@@ -1033,7 +1032,7 @@ namespace was.pspf.games
 		private void loadInstalledGames()
 		{
 			this.panelInstalledGames.Controls.Clear();
-			if(!Directory.Exists(_pspPath + @"PSP\GAME"))
+			if(!Directory.Exists(_pspPath + @"\PSP\GAME"))
 				return;
 			this.panelControls.Enabled = true;
 			

@@ -3,6 +3,7 @@ using System.Drawing;
 using System.ComponentModel;
 using System.Windows.Forms;
 using System.Reflection;
+using System.IO;
 
 namespace was.pspf.pspfhi
 {
@@ -54,10 +55,10 @@ namespace was.pspf.pspfhi
                 // If we first look in our local help directory, then at least we attempt load something valid.
                 _url = Assembly.GetExecutingAssembly().Location;
 
-                if (_url.IndexOf(@"\") >= 0)
-                    _url = _url.Substring(0, _url.LastIndexOf(@"\") );   // always worked in testing
+                if (_url.IndexOf(Path.DirectorySeparatorChar) >= 0)
+                    _url = _url.Substring(0, _url.LastIndexOf(Path.DirectorySeparatorChar) );   // always worked in testing
 
-                _url += @"\help\nc\english\index.html";
+                _url += @"\help\nc\english\index.html".Replace('\\', Path.DirectorySeparatorChar);
             }
             else
             { 
