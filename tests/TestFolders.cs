@@ -109,6 +109,24 @@ namespace PSPFeeder.Tests
 			return f;
 		}
 
+		/// <summary>Runs the window's messages until the condition holds (ten seconds at most).</summary>
+		public static bool WaitFor(Func<bool> condition)
+		{
+			DateTime end = DateTime.Now.AddSeconds(10);
+			while (!condition() && DateTime.Now < end)
+			{
+				Application.DoEvents();
+				System.Threading.Thread.Sleep(20);
+			}
+			Application.DoEvents();
+			return condition();
+		}
+
+		public static void Set(object o, string field, object value)
+		{
+			o.GetType().GetField(field, BindingFlags.NonPublic | BindingFlags.Instance).SetValue(o, value);
+		}
+
 		public static T Get<T>(object o, string field)
 		{
 			return (T)o.GetType().GetField(field, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(o);

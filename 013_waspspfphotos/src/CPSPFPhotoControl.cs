@@ -6,10 +6,7 @@ using System.Data;
 using System.Windows.Forms;
 using System.IO;
 using System.Threading;
-using was.pspf.shuffler;
 using was.pspf.registry;
-using was.pspf.utilities;
-using was.pspf.winapi;
 
 namespace was.pspf.photos
 {
@@ -141,7 +138,7 @@ namespace was.pspf.photos
 
 			// Make the list view use the image list for thumbnails...
 			listViewPhotos.View = View.LargeIcon;
-			object req_view = CRegEntry.readKeyValue("vd_view");
+			object req_view = CRegEntry.readKeyValue("ph_view");
 			if(req_view != null)
 			{
 				// Setting SelectedItem raises comboBoxView_SelectedIndexChanged, which applies the
@@ -908,7 +905,7 @@ namespace was.pspf.photos
 					{
 						// The node text is the bare folder name. For example, "E:\PICTURE\Trip"
 						// under root "E:\PICTURE" becomes "Trip".
-						subNode = new TreeNode(dir.Replace(root,"").Replace(@"\",""));
+						subNode = new TreeNode(Path.GetFileName(dir));
 						subNode.Tag = dir;
 						subNode.ImageIndex = 0;
 						subNode.SelectedImageIndex = 0;
@@ -1034,7 +1031,7 @@ namespace was.pspf.photos
 				string[] dirs			= Directory.GetDirectories(pth);
 				foreach(string dir in dirs)
 				{
-					string Display		= dir.Replace(replaceForDir + @"\", "");
+					string Display		= Path.GetFileName(dir);
 					ListViewItem lvItem	= new ListViewItem(Display,0);
 					lvItem.Tag			= dir;
 					listViewPhotos.Items.Add(lvItem);
@@ -1042,7 +1039,7 @@ namespace was.pspf.photos
 				string[] files = Directory.GetFiles(pth);
 				foreach(string file in files)
 				{
-					string Display = file.Replace(replaceForDir + @"\", "");
+					string Display = Path.GetFileName(file);
 					string lower = Display.ToLower();
 					if(lower.EndsWith(".png")||lower.EndsWith(".jpg")||lower.EndsWith(".gif") || lower.EndsWith(".jpeg") || lower.EndsWith(".bmp"))
 					{
@@ -1147,7 +1144,7 @@ namespace was.pspf.photos
 			if(folderBrowserDialog1.ShowDialog() == DialogResult.OK)
 			{
 				// Validate the selected folder doesn't already exist in the PSP first!!!
-				string currentName		= folderBrowserDialog1.SelectedPath.Substring(folderBrowserDialog1.SelectedPath.LastIndexOf('\\'),(folderBrowserDialog1.SelectedPath.Length - folderBrowserDialog1.SelectedPath.LastIndexOf('\\'))).Replace(@"\","");
+				string currentName		= Path.GetFileName(folderBrowserDialog1.SelectedPath.TrimEnd('\\', Path.DirectorySeparatorChar));
 				TreeNode selectedNode	= this.treeViewPhotos.SelectedNode;
 				if(selectedNode != null)
 				{
@@ -1222,14 +1219,14 @@ namespace was.pspf.photos
 					// For example, "E:\Pics\Trip\" is trimmed and then cut to "Trip", which
 					// becomes the target folder name under the photo root.
 					saveToDir				= source.Trim('\\');
-					saveToDir				= saveToDir.Substring(saveToDir.LastIndexOf(@"\") + 1, saveToDir.Length - saveToDir.LastIndexOf(@"\") - 1);
+					saveToDir				= Path.GetFileName(saveToDir.TrimEnd(Path.DirectorySeparatorChar));
 					relativePhotoPath		= this._pspRootPhotos;
 					
 					foreach(string file in files)
 					{
 						// The name keeps its leading backslash. For example, "C:\x\a.jpg" gives
 						// "\a.jpg".
-						string fileName = file.Substring(file.LastIndexOf(@"\"),file.Length - file.LastIndexOf(@"\"));
+						string fileName = file.Substring(file.LastIndexOf(Path.DirectorySeparatorChar),file.Length - file.LastIndexOf(Path.DirectorySeparatorChar));
 						string lowerName = fileName.ToLower();
 						if(  lowerName.EndsWith(".jpg") ||
 							 lowerName.EndsWith(".gif") ||

@@ -1,6 +1,5 @@
 using System.Collections;
-using was.pspf.recurl;
-using was.pspf.utilities;
+using was.pspf.video;
 
 namespace was.pspf.photos
 {

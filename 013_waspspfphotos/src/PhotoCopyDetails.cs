@@ -1,4 +1,4 @@
-using was.pspf.recurl;
+using was.pspf.video;
 
 namespace was.pspf.photos
 {

@@ -1,6 +1,6 @@
 using System;
 using System.Collections;
-using was.pspf.recurl;
+using was.pspf.video;
 
 namespace was.pspf.photos
 {

@@ -9,6 +9,14 @@ namespace was.pspf.video
     }
 
 
+    /// <summary>
+    /// What a copy list holds; only UNKNOWN is set so far.
+    /// </summary>
+    public enum ListFileTypes
+    {
+        UNKNOWN
+    }
+
     public enum ITunesOpStatus
     {
         OK, NOT_INSTALLED, OPTIONS_INCORRECT, FAILED
