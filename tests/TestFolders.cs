@@ -47,6 +47,19 @@ namespace PSPFeeder.Tests
 			}
 		}
 
+		/// <summary>A silent PCM wave of the given length.</summary>
+		public static string Wav(string path, int milliseconds)
+		{
+			int bytes = 8000 * milliseconds / 1000;
+			MemoryStream ms = new MemoryStream();
+			BinaryWriter w = new BinaryWriter(ms);
+			w.Write(Encoding.ASCII.GetBytes("RIFF")); w.Write(36 + bytes); w.Write(Encoding.ASCII.GetBytes("WAVEfmt "));
+			w.Write(16); w.Write((short)1); w.Write((short)1); w.Write(8000); w.Write(8000); w.Write((short)1); w.Write((short)8);
+			w.Write(Encoding.ASCII.GetBytes("data")); w.Write(bytes);
+			for (int i = 0; i < bytes; i++) w.Write((byte)128);
+			return Write(path, ms.ToArray());
+		}
+
 		/// <summary>A PSF block holding text entries: "\0PSF", version, table offsets, index, keys, values.</summary>
 		public static byte[] Psf(params string[] keysAndValues)
 		{

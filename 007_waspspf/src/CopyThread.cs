@@ -105,7 +105,9 @@ namespace was.pspf
 		{
 			if(item is was.pspf.photos.PhotoCopyDetails)
 				return ((was.pspf.photos.PhotoCopyDetails)item).SourcePath;
-			return (string)item;
+			if(item is was.pspf.music.s_mhltData)
+				return ((was.pspf.music.s_mhltData)item).path;
+			return ((was.pspf.video.s_mhltData)item).path;
 		}
 
 		private static bool samePath(string a, string b)

@@ -1,6 +1,6 @@
 using System;
 using System.Collections;
-using was.utilities.Logging;
+using was.pspf.video;
 
 namespace was.pspf.music
 {

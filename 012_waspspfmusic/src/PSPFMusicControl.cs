@@ -4,6 +4,7 @@ using System.Collections.Generic;
 using System.ComponentModel;
 using System.Windows.Forms;
 using was.qtwrapper;
+using was.pspf.video;
 using was.pspf.registry;
 using was.mediarouter;
 using was.customcontrols;
@@ -1501,10 +1502,9 @@ namespace was.pspf.music {
 				string root = p;
 				string[] dirs = Directory.GetDirectories(p);
 				foreach(string d in dirs) {
-					// The display name is the path with its root and all backslashes removed. For
-					// example, "X:\PSP\MUSIC\Song.mp3" under root "X:\PSP\MUSIC" shows as
-					// "Song.mp3" before the extension is cut.
-					string showName = d.Replace(root, "").Replace("\\", "");
+					// The display name is the file or folder name. For example, "X:\PSP\MUSIC\Song.mp3"
+					// shows as "Song.mp3" before the extension is cut.
+					string showName = Path.GetFileName(d);
 					ListViewItem lvi = new ListViewItem(showName, 0);
 					lvi.Tag = d;
 					listViewTracks.Items.Add(lvi);
@@ -1512,7 +1512,7 @@ namespace was.pspf.music {
 
 				string[] files = Directory.GetFiles(p);
 				foreach(string f in files) {
-					string showName = f.Replace(root, "").Replace("\\", "");
+					string showName = Path.GetFileName(f);
 					int extIndex = showName.LastIndexOf(".");
 					if(extIndex >= 0) showName = showName.Substring(0,extIndex);
 					string[] show = new string[this.listViewTracks.Columns.Count];
@@ -1550,7 +1550,7 @@ namespace was.pspf.music {
 				try {
 					string[] folders	= Directory.GetDirectories(path);
 					foreach(string folder in folders) {
-						TreeNode child	= new TreeNode(folder.Replace(path, "").Replace("\\", ""));
+						TreeNode child	= new TreeNode(Path.GetFileName(folder));
 						child.Tag = folder;
 						child.ImageIndex = 0;
 						child.SelectedImageIndex = 5;
@@ -1748,10 +1748,10 @@ namespace was.pspf.music {
 		/// <summary>
 		/// The display name is the file name without its extension. For example, "X:\MUSIC\a.b.mp3"
 		/// gives "a.b". A name starting with its only dot keeps that dot, and a path without a
-		/// backslash gives an empty name.
+		/// separator gives an empty name.
 		/// </summary>
 		private SMovieItem getMovieItemFromFile(string path) {
-			int start = path.LastIndexOf("\\")+1;
+			int start = path.LastIndexOf(Path.DirectorySeparatorChar)+1;
 			string name = "";
 			if(start > 0) 
 				name = path.Substring(start, path.Length-start);
@@ -1877,10 +1877,10 @@ namespace was.pspf.music {
 					folder = src.Trim('\\');
 					// Keeps the last path segment. For example, "C:\Music\Album\" trims to
 					// "C:\Music\Album", which gives "Album".
-					folder = folder.Substring(folder.LastIndexOf("\\")+1,folder.Length-folder.LastIndexOf("\\")-1);
+					folder = Path.GetFileName(folder.TrimEnd(Path.DirectorySeparatorChar));
 					root = _pspMusicRoot;
 					foreach(string file in files) {
-						string testFile = file.Substring(file.LastIndexOf("\\"),file.Length - file.LastIndexOf("\\"));
+						string testFile = file.Substring(file.LastIndexOf(Path.DirectorySeparatorChar),file.Length - file.LastIndexOf(Path.DirectorySeparatorChar));
 						if(testFile.ToLower().EndsWith(".mp3") || testFile.ToLower().EndsWith(".m4a") || testFile.ToLower().EndsWith(".ogg") || testFile.ToLower().EndsWith(".wav") || testFile.ToLower().EndsWith(".wma")) {
 							s_mhltData tohandle = new s_mhltData();
 							tohandle.path = file;
@@ -1985,7 +1985,7 @@ namespace was.pspf.music {
 		private void labelAddFolder_Click(object sender, System.EventArgs e) {
 			folderBrowserDialog1.SelectedPath = Environment.GetFolderPath(Environment.SpecialFolder.MyMusic);
 			if(folderBrowserDialog1.ShowDialog() == DialogResult.OK) {
-				string folder = folderBrowserDialog1.SelectedPath.Substring(folderBrowserDialog1.SelectedPath.LastIndexOf('\\'),folderBrowserDialog1.SelectedPath.Length-folderBrowserDialog1.SelectedPath.LastIndexOf('\\')).Replace("\\","");
+				string folder = Path.GetFileName(folderBrowserDialog1.SelectedPath.TrimEnd('\\', Path.DirectorySeparatorChar));
 				TreeNode tn = treeViewPSPMusicFolders.SelectedNode;
 				if(tn != null) {
 					foreach(TreeNode targetTN in tn.Nodes) {
@@ -2253,7 +2253,7 @@ namespace was.pspf.music {
 			}
 			labelCopyfromiTunes.Text = "Cancel Copy";
 			try {
-				Directory.CreateDirectory(destination+folder);
+				Directory.CreateDirectory(destination + "\\" + folder);
 				_ct = new CopyThread(q, destination, folder);
 				this.panelCopyProgress.Visible = true;
 				this.Refresh();

@@ -1,5 +1,4 @@
 using System;
-using was.utilities.Logging;
 
 namespace was.pspf.music
 {

@@ -61,6 +61,25 @@ namespace was.pspf.video
 
 		public event EventHandler OniTunesUpdated;
 		
+		/// <summary>
+		/// Starts the application object and listens to it; when it cannot be started, iTunes counts
+		/// as not installed.
+		/// </summary>
+		public iTunesWrapper()
+		{	try
+			{	_itunesApp=new iTunesAppClass();
+				_itunesInstalled=true;
+				_COMEnabled=true;
+				_itunesApp.OnCOMCallsDisabledEvent+=new _IiTunesEvents_OnCOMCallsDisabledEventEventHandler(_itunesApp_OnCOMCallsDisabledEvent);
+				_itunesApp.OnCOMCallsEnabledEvent+=new _IiTunesEvents_OnCOMCallsEnabledEventEventHandler(_itunesApp_OnCOMCallsEnabledEvent);
+				_itunesApp.OnDatabaseChangedEvent+=new _IiTunesEvents_OnDatabaseChangedEventEventHandler(_itunesApp_OnDatabaseChangedEvent);
+			}
+			catch(Exception e)
+			{	Console.WriteLine("iTunes not available: "+e.Message);
+				_itunesInstalled=false;
+			}
+		}
+
 		public bool IsiTunesInstalled{get{return _itunesInstalled;}}
 		public void SetFilesToTransfer(Queue fileDBQ)
 		{	_transferQueue=fileDBQ;
