@@ -159,13 +159,13 @@ namespace was.pspf.fmogwrap
 			else
 				videoSize = "320x240";
 
-			// ffmpeg.exe is expected in an ffmpeg folder beside this assembly, found through the
+			// ffmpeg.exe is expected in an ffmpeg folder beside this assembly, which is also the
 			// working directory.
 			string cnvDir = Assembly.GetExecutingAssembly().Location;
 
-			if (cnvDir.LastIndexOf("\\") >= 0)
-				cnvDir = cnvDir.Substring(0, cnvDir.LastIndexOf("\\"));
-			cnvDir = cnvDir + "\\ffmpeg";
+			if (cnvDir.LastIndexOf(Path.DirectorySeparatorChar) >= 0)
+				cnvDir = cnvDir.Substring(0, cnvDir.LastIndexOf(Path.DirectorySeparatorChar));
+			cnvDir = Path.Combine(cnvDir, "ffmpeg");
 
 			string parms;
 
@@ -182,7 +182,7 @@ namespace was.pspf.fmogwrap
 			_process = new Process();
 			_process.StartInfo.WorkingDirectory = cnvDir;
 			_process.StartInfo.ErrorDialog = false;
-			_process.StartInfo.FileName = "ffmpeg.exe";
+			_process.StartInfo.FileName = Path.Combine(cnvDir, "ffmpeg.exe");
 			_process.StartInfo.Arguments = parms;
 			_process.StartInfo.CreateNoWindow = true;
 			_process.StartInfo.ErrorDialog = false;
@@ -248,8 +248,8 @@ namespace was.pspf.fmogwrap
 
 			string cnvDir = Assembly.GetExecutingAssembly().Location;
 
-			if (cnvDir.IndexOf("\\") >= 0)
-				cnvDir = cnvDir.Substring(0, cnvDir.LastIndexOf("\\"));
+			if (cnvDir.IndexOf(Path.DirectorySeparatorChar) >= 0)
+				cnvDir = cnvDir.Substring(0, cnvDir.LastIndexOf(Path.DirectorySeparatorChar));
 
 			// Replace is case-sensitive, so a destination ending in lowercase ".mp4" gives
 			// outputFile equal to _destination, and the existing file there is deleted below.
@@ -260,10 +260,10 @@ namespace was.pspf.fmogwrap
 			// Reuses _process, so calling this while a conversion runs replaces the handle that
 			// stop() and the timer use.
 			_process = new Process();
-			_process.StartInfo.FileName = "ffmpeg.exe";
+			_process.StartInfo.FileName = Path.Combine(cnvDir, "ffmpeg", "ffmpeg.exe");
 			_process.StartInfo.Arguments = parms;
 			_process.StartInfo.CreateNoWindow = true;
-			_process.StartInfo.WorkingDirectory = cnvDir + @"\ffmpeg";
+			_process.StartInfo.WorkingDirectory = Path.Combine(cnvDir, "ffmpeg");
 			_process.StartInfo.ErrorDialog = false;
 			_process.StartInfo.WindowStyle = ProcessWindowStyle.Hidden;
 			if (File.Exists(outputFile))
