@@ -55,6 +55,7 @@ namespace was.pspf.addressbook
 			if(_pspPath == null)
 				return;
 			buttonCopy.Enabled = false;
+			labelStatus.Text = "Copying contacts...";
 			PSPFContactCopy copy = new PSPFContactCopy(_pspPath, checkBoxWAB.Checked, checkBoxOutlook.Checked);
 			copy.IsDemo = _isDemo;
 			copy.OnContactAdded += new PSPFContactCopy.ContactAddedEventHandler(copy_OnContactAdded);

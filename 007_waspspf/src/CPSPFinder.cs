@@ -1,8 +1,6 @@
 using System;
 using System.IO;
 
-using was.pspf.diagnostics;
-
 namespace was.pspf
 {
     public class CPSPFinder

@@ -142,9 +142,9 @@ namespace was.pspf {
 			p.Key = "KEY_PLACEHOLDER";
 			p.Allowance = 15;
 			was.pspf.cps.ProtectionStatus p_stat = p.CheckProtection();
-			// Activating: the intro shows the days left. OK means full use, and any other result
-			// continues in demo mode.
-			if(p_stat == was.pspf.cps.ProtectionStatus.Activating)
+			// A running trial: the intro shows the days left. OK means full use, and any other
+			// result continues in demo mode.
+			if(p_stat == was.pspf.cps.ProtectionStatus.TrialPeriodRunning)
 			{
 				//
 				// Show demo welcome screen
@@ -1147,7 +1147,7 @@ namespace was.pspf {
 			{
 				string helpPath = Assembly.GetExecutingAssembly().Location;
 				// Help pages are taken from a "help" folder next to the executable.
-				helpPath = helpPath.Substring(0, helpPath.LastIndexOf(@"\")) + @"\help\";
+				helpPath = helpPath.Substring(0, helpPath.LastIndexOf(System.IO.Path.DirectorySeparatorChar)) + System.IO.Path.DirectorySeparatorChar + "help" + System.IO.Path.DirectorySeparatorChar;
 				// Image references are compared with the cached "on" bitmaps, so the rings must be
 				// set from those exact instances. The Hi ring and the no-selection state both open
 				// index.html.

@@ -5,8 +5,6 @@ using System.Security.Cryptography;
 using System.Windows.Forms;
 
 using was.pspf.registry;
-using was.pspf.main;
-using was.pspf.diagnostics;
 
 namespace was.pspf.cps
 {
