@@ -334,7 +334,7 @@ namespace was.pspf {
 			this.labelStatus.ForeColor = System.Drawing.Color.White;
 			this.labelStatus.Location = new System.Drawing.Point(22, 4);
 			this.labelStatus.Name = "labelStatus";
-			this.labelStatus.Size = new System.Drawing.Size(181, 12);
+			this.labelStatus.Size = new System.Drawing.Size(181, 14);
 			this.labelStatus.TabIndex = 0;
 			this.labelStatus.Text = "status";
 			this.labelStatus.TextAlign = System.Drawing.ContentAlignment.MiddleLeft;
