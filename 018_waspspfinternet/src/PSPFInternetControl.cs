@@ -12,7 +12,6 @@ namespace was.pspf.internet
 	public class PSPFInternetControl : System.Windows.Forms.UserControl
 	{
 		private string _pspPath;
-		private bool _isDemo;
 		private System.Windows.Forms.Panel panelTop;
 		private System.Windows.Forms.Label labelTitle;
 		private System.Windows.Forms.ListView listViewFavorites;
@@ -26,9 +25,11 @@ namespace was.pspf.internet
 			InitializeComponent();
 		}
 
+		/// <summary>
+		/// Lists the favorites; copying favorites has no demo limit.
+		/// </summary>
 		public void initiateinternetControl(bool demo)
 		{
-			_isDemo = demo;
 			listFavorites();
 		}
 
