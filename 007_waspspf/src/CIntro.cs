@@ -251,7 +251,7 @@ namespace was.pspf
 
 			// Open up a web browser
 			string URL = "http://www.shareedge.com/modules/shareware/view_shareware.php?lid=20060925-018";
-			System.Diagnostics.Process.Start(URL);
+			was.utilities.Utilities.OpenWithShell(URL);
 
 			// Bring up the form
 			this.Show();

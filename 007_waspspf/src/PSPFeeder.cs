@@ -1161,7 +1161,7 @@ namespace was.pspf {
 
 				// Opens the page with the shell's default handler. Any failure falls through to
 				// the message box below.
-				Process.Start(helpPath);
+				was.utilities.Utilities.OpenWithShell(helpPath);
 			}
 			catch(Exception)
 			{
@@ -1173,7 +1173,7 @@ namespace was.pspf {
 		private void pictureBoxDemoAnim_Click(object sender, System.EventArgs e)
 		{
 			string url = "http://www.shareedge.com/modules/shareware/view_shareware.php?lid=20060925-018";
-			Process.Start(url);
+			was.utilities.Utilities.OpenWithShell(url);
 		}
 
 		private void menuItemAbout_Click(object sender, System.EventArgs e)

@@ -1359,7 +1359,7 @@ namespace was.pspf.music {
 		#endregion
 
 		private void linkLabeliTunes_LinkClicked(object sender, System.Windows.Forms.LinkLabelLinkClickedEventArgs e) {
-			Process.Start("http://www.apple.com/itunes/download/");
+			was.utilities.Utilities.OpenWithShell("http://www.apple.com/itunes/download/");
 		}
 
 		/// <summary>
