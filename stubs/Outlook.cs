@@ -5,6 +5,7 @@
 using System;
 using System.Collections;
 using System.IO;
+using was.standins;
 using was.vcard;
 
 namespace was.outlook
@@ -14,16 +15,11 @@ namespace was.outlook
 		/// <summary>Queues every card found; false when there is no contacts folder.</summary>
 		public bool GetAllContactDetails(ref Queue contacts)
 		{
-			string folder = Environment.GetEnvironmentVariable("PSPF_OUTLOOK_CONTACTS");
-			if (string.IsNullOrEmpty(folder))
-				folder = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.Personal), "Contacts", "Outlook");
+			string folder = StandInData.Folder("PSPF_OUTLOOK_CONTACTS", "Contacts", "Outlook");
 			if (!Directory.Exists(folder))
 				return false;
-			string[] files = Directory.GetFiles(folder, "*.vcf");
-			Array.Sort(files);
-			foreach (string file in files)
-				foreach (vCardContent card in vCard.ReadVCF(file))
-					contacts.Enqueue(card);
+			foreach (vCardContent card in StandInData.Cards(folder))
+				contacts.Enqueue(card);
 			return true;
 		}
 

@@ -5,6 +5,7 @@
 using System;
 using System.Collections;
 using System.IO;
+using was.standins;
 using was.vcard;
 
 namespace was.wabhandler
@@ -76,20 +77,15 @@ namespace was.wabhandler
 
 		public AddressBook()
 		{
-			string root = Environment.GetEnvironmentVariable("PSPF_ADDRESS_BOOK");
-			if (string.IsNullOrEmpty(root))
-				root = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.Personal), "Contacts", "AddressBook");
+			string root = StandInData.Folder("PSPF_ADDRESS_BOOK", "Contacts", "AddressBook");
 			if (Directory.Exists(root))
 				Read(root, Items);
 		}
 
 		private static void Read(string dir, ArrayList items)
 		{
-			string[] files = Directory.GetFiles(dir, "*.vcf");
-			Array.Sort(files);
-			foreach (string file in files)
-				foreach (vCardContent card in vCard.ReadVCF(file))
-					items.Add(new Contact(card));
+			foreach (vCardContent card in StandInData.Cards(dir))
+				items.Add(new Contact(card));
 			string[] dirs = Directory.GetDirectories(dir);
 			Array.Sort(dirs);
 			foreach (string sub in dirs)

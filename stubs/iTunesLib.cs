@@ -132,9 +132,7 @@ namespace iTunesLib
 		/// <summary>Reads the library folder; throws when there is none.</summary>
 		public iTunesAppClass()
 		{
-			string root = Environment.GetEnvironmentVariable("PSPF_ITUNES_LIBRARY");
-			if (string.IsNullOrEmpty(root))
-				root = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.Personal), "Music", "iTunes");
+			string root = was.standins.StandInData.Folder("PSPF_ITUNES_LIBRARY", "Music", "iTunes");
 			if (!Directory.Exists(root))
 				throw new InvalidOperationException("iTunes library not found: " + root);
 
