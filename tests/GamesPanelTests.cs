@@ -94,11 +94,14 @@ namespace PSPFeeder.Tests
 				Click(games, "buttonBackUpAll_Click");
 				Assert.All(saves, s => Assert.True(File.Exists(Path.Combine(root, s, "DATA.BIN"))));
 
-				Directory.Delete(Path.Combine(card, "PSP", "SAVEDATA"), true);
-				Directory.CreateDirectory(Path.Combine(card, "PSP", "SAVEDATA"));
+				string kept = Entries(games, "panelSavedDataComputer").Select(e => Path.GetFileName(e.GameSavePath)).First(saves.Contains);
+				Directory.Delete(Path.Combine(card, "PSP", "SAVEDATA", saves.Single(s => s != kept)), true);
 				games.pspPath = card;
-				using (Answer.With())
+				using (Answer a = Answer.With(Answer.Click("No")))
+				{
 					Click(games, "buttonRestoreAll_Click");
+					Assert.Contains("overwrite", a.Seen.Single());
+				}
 				Assert.All(saves, s => Assert.True(File.Exists(Path.Combine(card, "PSP", "SAVEDATA", s, "PARAM.SFO"))));
 			}
 			finally

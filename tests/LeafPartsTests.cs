@@ -19,13 +19,14 @@ namespace PSPFeeder.Tests
 			string dir = TestFolders.Make();
 			string vcf = Path.Combine(dir, "two.vcf");
 			File.WriteAllText(vcf, "BEGIN:VCARD\r\nVERSION:3.0\r\nN:Smith;Jan;;;\r\nFN:Jan Smith\r\nTEL;TYPE=home,voice:0123 456\r\nEMAIL;TYPE=internet:jan@example.com\r\nADR;TYPE=work:;;1 High St;Town;;AB1 2CD;UK\r\nEND:VCARD\r\n" +
-				"BEGIN:VCARD\r\nVERSION:3.0\r\nN:Jones;Ann;;;\r\nFN:Ann Jones\r\nTEL;TYPE=cell:0789\r\nEMAIL;TYPE=internet:ann@example.com\r\nEND:VCARD\r\n");
+				"BEGIN:VCARD\r\nVERSION:3.0\r\nN:Jones;Ann;;;\r\nFN:Ann Jones\r\nNICKNAME:Norrie,Nono\r\nTEL;TYPE=cell:0789\r\nEMAIL;TYPE=internet:ann@example.com\r\nEND:VCARD\r\n");
 
 			Queue cards = vCard.ReadVCF(vcf);
 			Assert.Equal(2, cards.Count);
 			vCardContent jan = (vCardContent)cards.Dequeue();
 			Assert.Equal("1 High St", ((ADR_Definition)jan.ADR[0]).StreetAddress);
 			Assert.Equal(LOCATION.work, ((ADR_Definition)jan.ADR[0]).LocationType);
+			Assert.Equal(new[] { "Norrie", "Nono" }, ((vCardContent)cards.Dequeue()).NICKNAME);
 
 			string back = Path.Combine(dir, "back.vcf");
 			Assert.True(vCard.WriteVCF(back, jan));

@@ -174,6 +174,9 @@ namespace PSPFeeder.Tests
 			Click(_music, "labelPlayButton_Click");
 			Label nowPlaying = Get<Label>(_music, "labelCurrentlyPlaying");
 			Assert.True(WaitFor(() => nowPlaying.Text == second));
+			CmovableProgressbar seek = Get<CmovableProgressbar>(_music, "cmovableProgressbar1");
+			Call(_music, "cmovableProgressbar1_OnSliderPositionMovedEvent", seek, new SliderPositionMovedEventArgs { Position = 1000, manualMoved = true });
+			Assert.InRange(Get<was.mediarouter.IMediaRouter>(_music, "mediaplayer").getTrackTime(), 990, 1200);
 			Assert.True(WaitFor(() => !Get<Panel>(_music, "panelCurrentlyPlaying").Visible));
 		}
 
@@ -185,13 +188,14 @@ namespace PSPFeeder.Tests
 				Click(_music, "labelCreateFolder_Click");
 			Assert.True(Directory.Exists(Folder("Jazz")));
 
-			SelectFolder("Rock");
-			SelectTracks("one");
-			ListViewItem one = Tracks.SelectedItems[0];
-			Call(_music, "listViewTracks_BeforeLabelEdit", Tracks, new LabelEditEventArgs(one.Index));
-			Call(_music, "listViewTracks_AfterLabelEdit", Tracks, new LabelEditEventArgs(one.Index, "first"));
-			Assert.True(File.Exists(Path.Combine(Folder("Rock"), "first.wav")));
-			Assert.False(File.Exists(Path.Combine(Folder("Rock"), "one.wav")));
+			Wav(Path.Combine(Folder("Jazz"), "Jazz.wav"), 10);
+			SelectFolder("Jazz");
+			SelectTracks("Jazz");
+			ListViewItem track = Tracks.SelectedItems[0];
+			Call(_music, "listViewTracks_BeforeLabelEdit", Tracks, new LabelEditEventArgs(track.Index));
+			Call(_music, "listViewTracks_AfterLabelEdit", Tracks, new LabelEditEventArgs(track.Index, "Jazz Remastered"));
+			Assert.True(File.Exists(Path.Combine(Folder("Jazz"), "Jazz Remastered.wav")));
+			Assert.False(File.Exists(Path.Combine(Folder("Jazz"), "Jazz.wav")));
 		}
 
 		[Fact]

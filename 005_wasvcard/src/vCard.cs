@@ -106,12 +106,9 @@ namespace was.vcard
                             case "NICKNAME":
                                 if (data.Length > 0)
                                 {
-                                    // The array is sized by the ';'-parts but filled from the
-                                    // ','-parts of data[0]; for "NICKNAME:a,b" it has length 1, so
-                                    // the second SetValue would go past its end.
-                                    vc.NICKNAME = (String[])Array.CreateInstance(typeof(String), data.Length);
-
                                     String[] nicknames = data[0].Split(new Char[] { ',' });
+
+                                    vc.NICKNAME = (String[])Array.CreateInstance(typeof(String), nicknames.Length);
 
                                     if (nicknames.Length >= 1)
                                     {

@@ -653,7 +653,7 @@ namespace was.pspf.games
 			this.Controls.Add(this.tabControlGames);
 			this.Name = "PSPFGamesControl";
 			this.Size = new System.Drawing.Size(744, 464);
-			this.Resize += new System.EventHandler(this.PSPFGamesControl_Resize);
+			this.Layout += new System.Windows.Forms.LayoutEventHandler(this.PSPFGamesControl_Resize);
 			this.tabControlGames.ResumeLayout(false);
 			this.tabPageSavedGames.ResumeLayout(false);
 			this.panelSavedGames.ResumeLayout(false);
@@ -907,7 +907,7 @@ namespace was.pspf.games
 						if(MessageBox.Show(this,"Are you sure you want to copy save game data for\r\n" 
 							+ sgd.GameName + " to your PSP?\r\n\r\n" +
 							"This will overwrite existing data for this game.","Confirm overwrite",MessageBoxButtons.YesNo,MessageBoxIcon.Question,MessageBoxDefaultButton.Button2) == DialogResult.No)
-							return;
+							continue;
 					}
 					this.Refresh();
 					this.Cursor = Cursors.WaitCursor;

@@ -868,7 +868,7 @@ namespace was.pspf.music {
             this.labelCurrentlyPlaying.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Left | System.Windows.Forms.AnchorStyles.Right)));
             this.labelCurrentlyPlaying.Location = new System.Drawing.Point(14, 8);
             this.labelCurrentlyPlaying.Name = "labelCurrentlyPlaying";
-            this.labelCurrentlyPlaying.Size = new System.Drawing.Size(354, 13);
+            this.labelCurrentlyPlaying.Size = new System.Drawing.Size(354, 14);
             this.labelCurrentlyPlaying.TabIndex = 3;
             this.labelCurrentlyPlaying.Text = "<currently playing>";
             this.labelCurrentlyPlaying.TextAlign = System.Drawing.ContentAlignment.MiddleCenter;
@@ -1674,14 +1674,14 @@ namespace was.pspf.music {
 
 		/// <summary>
 		/// A null Label means the edit was cancelled. The new path replaces the old display text
-		/// inside the full path. For a file the display text has no extension, so the extension
+		/// inside the file name. For a file the display text has no extension, so the extension
 		/// survives: "...\Old.mp3" renamed to "New" gives "...\New.mp3".
 		/// </summary>
 		private void listViewTracks_AfterLabelEdit(object sender, System.Windows.Forms.LabelEditEventArgs e) {
 			if(e.Label == null) return;
 			string text = e.Label;
 			string path = (string)listViewTracks.SelectedItems[0].Tag;
-			string npath = path.Replace(_preEditText, text);
+			string npath = Path.Combine(Path.GetDirectoryName(path), Path.GetFileName(path).Replace(_preEditText, text));
 			// A change only in letter case is skipped, because the compare ignores case.
 			if(path.ToLower() == npath.ToLower()) return;
 			if(Directory.Exists(path)) {

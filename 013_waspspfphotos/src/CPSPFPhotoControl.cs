@@ -1754,9 +1754,10 @@ namespace was.pspf.photos
 				if(oldPath != newPath)
 				{
 					Directory.Move(oldPath,newPath);
-					// The Tag is updated so that later actions use the new path. The tree is not
-					// rebuilt here.
+					// The Tag is updated so that later actions use the new path, and the tree is
+					// rebuilt to show the new name.
 					listViewPhotos.SelectedItems[0].Tag = newPath;
+					populatePhotoTree(treeViewPhotos.Nodes[0].IsExpanded, treeViewPhotos.SelectedNode.Text);
 				}
 			}
 			else if(File.Exists(oldPath))

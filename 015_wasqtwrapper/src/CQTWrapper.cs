@@ -721,12 +721,9 @@ namespace was.qtwrapper
                      
                     if ( _trackList.Count != 0 )
                     {
-                        GetNextTrack();
-
-                        // Runs after GetNextTrack, so it overwrites the EndTime that GetNextTrack
-                        // just stored. setTrackTime then only accepts a position of 0 until
-                        // another load sets the value again.
                         _trackPlayTimeMax = 0;  // set to zero so we recheck with the new track
+
+                        GetNextTrack();
                     }
                     else
                     {
