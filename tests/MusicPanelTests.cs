@@ -124,7 +124,7 @@ namespace PSPFeeder.Tests
 			SelectFolder("Rock");
 			string dropped = Wav(Path.Combine(Make(), "dropped.wav"), 10);
 			Call(_music, "listViewTracks_DragDrop", Tracks, new DragEventArgs(new DataObject(DataFormats.FileDrop, new[] { dropped }), 0, -1, -1, DragDropEffects.Copy, DragDropEffects.Copy));
-			Assert.True(WaitFor(() => File.Exists(Path.Combine(Folder("Rock"), "dropped.wav"))));
+			Assert.True(WaitFor(() => File.Exists(Path.Combine(Folder("Rock"), "dropped.wav")) && !Get<Panel>(_music, "panelCopyToPSPProgress").Visible));
 
 			ListViewItem one = Tracks.Items.Cast<ListViewItem>().First(i => i.Text == "one");
 			TreeNode pop = Tree.Nodes[0].Nodes.Cast<TreeNode>().First(n => n.Text == "Pop");
