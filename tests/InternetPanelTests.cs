@@ -9,32 +9,25 @@ using static PSPFeeder.Tests.TestFolders;
 namespace PSPFeeder.Tests
 {
 	/// <summary>
-	/// Works on the Favorites folder of the user's profile, which Mono reads from HOME at start; one
-	/// that was there before is set aside and put back.
+	/// Works on the Favorites folder of the profile, which Mono reads from HOME: the tests' own home,
+	/// emptied at the start of each test.
 	/// </summary>
 	public class InternetPanelTests : IDisposable
 	{
 		private readonly string _favorites = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.UserProfile), "Favorites");
-		private readonly string _aside;
 		private readonly string _card = Make();
 		private readonly PSPFInternetControl _panel = new PSPFInternetControl();
 		private readonly Form _window;
 
 		public InternetPanelTests()
 		{
-			if (Directory.Exists(_favorites))
-			{
-				_aside = _favorites + "." + Guid.NewGuid().ToString("N");
-				Directory.Move(_favorites, _aside);
-			}
+			if (Directory.Exists(_favorites)) Directory.Delete(_favorites, true);
 			_window = Host(_panel);
 		}
 
 		public void Dispose()
 		{
 			_window.Close();
-			if (Directory.Exists(_favorites)) Directory.Delete(_favorites, true);
-			if (_aside != null) Directory.Move(_aside, _favorites);
 		}
 
 		private void Shortcut(string path, string url)
