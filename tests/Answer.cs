@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Reflection;
 using System.Windows.Forms;
 
 namespace PSPFeeder.Tests
@@ -59,10 +60,29 @@ namespace PSPFeeder.Tests
 		{
 			return f =>
 			{
+				TestFolders.WaitFor(() => !ThumbnailsPending(f));
 				ComboBox name = Controls(f).OfType<ComboBox>().First(c => c.DropDownStyle == ComboBoxStyle.DropDown);
 				name.Text = paths.Length == 1 ? paths[0] : string.Join(" ", paths.Select(p => "\"" + p + "\""));
 				Controls(f).OfType<Button>().First(b => b.Text == "Open" || b.Text == "Save").PerformClick();
 			};
+		}
+
+		/// <summary>
+		/// Mono's file dialog makes a thumbnail of each image it lists on a thread that waits on the
+		/// window for each one, and closing the dialog meanwhile deadlocks: so files are typed only
+		/// once every listed image has its thumbnail.
+		/// </summary>
+		private static bool ThumbnailsPending(Form f)
+		{
+			const BindingFlags any = BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance;
+			foreach (ListViewItem item in Controls(f).OfType<ListView>().SelectMany(v => v.Items.Cast<ListViewItem>()))
+			{
+				PropertyInfo entryOf = item.GetType().GetProperty("FSEntry", any);
+				object entry = entryOf == null ? null : entryOf.GetValue(item);
+				if (entry != null && (bool)entry.GetType().GetMethod("IsImageFile", any).Invoke(entry, null) && entry.GetType().GetProperty("Image", any).GetValue(entry) == null)
+					return true;
+			}
+			return false;
 		}
 
 		public static IEnumerable<Control> Controls(Control c)
