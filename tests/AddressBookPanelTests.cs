@@ -53,7 +53,7 @@ namespace PSPFeeder.Tests
 		{
 			File.WriteAllText(Path.Combine(_outlook, "a.vcf"),
 				Card("Zeta;Zoe", "Zoe Zeta", "TEL;TYPE=work,voice:0200\r\nEMAIL;TYPE=internet:zoe@example.com\r\nURL:http://zoe.example/\r\nADR;TYPE=home:;;1 High St;Town;;AB1 2CD;UK\r\n") +
-				Card("Brown;Bob", null, "TEL;TYPE=cell:0700\r\n"));
+				Card("Brown;Bob", null, "TEL;TYPE=cell:0700\r\nNOTE:Met at the fair\r\n"));
 			Write(Path.Combine(_book, "Friends", "c.vcf"), System.Text.Encoding.ASCII.GetBytes(Card("Able;Amy", "Amy: Able", "EMAIL;TYPE=internet:amy@example.com\r\n")));
 
 			string index = Copy(false);
@@ -67,6 +67,7 @@ namespace PSPFeeder.Tests
 			Assert.Contains("http://zoe.example/", zoePage);
 			Assert.Contains("1 High St", zoePage);
 			Assert.Contains("0700", File.ReadAllText(Book("Bob Brown.html")));
+			Assert.Contains("Met at the fair", File.ReadAllText(Book("Bob Brown.html")));
 			Assert.True(File.Exists(Path.Combine(_card, "PSPFeeder", "Graphics", "contactlarge.gif")));
 			Assert.Contains("PSPFeeder Address Book", File.ReadAllText(Path.Combine(_card, "PSP", "SYSTEM", "BROWSER", "bookmarks.html")));
 			Assert.Equal(3, Get<ProgressBar>(_panel, "progressBarCopy").Maximum);

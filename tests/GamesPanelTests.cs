@@ -60,6 +60,14 @@ namespace PSPFeeder.Tests
 				}
 				Assert.Equal("newer", File.ReadAllText(Path.Combine(card, "PSP", "SAVEDATA", save, "DATA.BIN")));
 
+				using (new FileStream(Path.Combine(card, "PSP", "SAVEDATA", save, "DATA.BIN"), FileMode.Open, FileAccess.ReadWrite, FileShare.None))
+				using (Answer a = Answer.With(Answer.Click("Yes"), Answer.Click("OK")))
+				{
+					Select(Entries(games, "panelSavedDataComputer").First(e => e.GameName == "Test Game"));
+					Click(games, "labelrestore_Click");
+					Assert.StartsWith("Copy failed", a.Seen.Last());
+				}
+
 				using (Answer.With(Answer.Click("Yes")))
 				{
 					Select(Entries(games, "panelSavedDataPSP").Single());
@@ -84,6 +92,7 @@ namespace PSPFeeder.Tests
 			string card = Make();
 			string[] saves = { "ALLA" + Guid.NewGuid().ToString("N").Substring(0, 8), "ALLB" + Guid.NewGuid().ToString("N").Substring(0, 8) };
 			string root = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.Personal), "PSP Saved Game Data");
+			string bare = "BARE" + Guid.NewGuid().ToString("N").Substring(0, 8);
 			Save(card, saves[0], "First");
 			Save(card, saves[1], "Second");
 			PSPFGamesControl games = new PSPFGamesControl();
@@ -103,11 +112,22 @@ namespace PSPFeeder.Tests
 					Assert.Contains("overwrite", a.Seen.Single());
 				}
 				Assert.All(saves, s => Assert.True(File.Exists(Path.Combine(card, "PSP", "SAVEDATA", s, "PARAM.SFO"))));
+
+				Write(Path.Combine(card, "PSP", "SAVEDATA", bare, "DATA.BIN"), new byte[1]);
+				games.pspPath = card;
+				Click(games, "buttonBackUpAll_Click");
+				Assert.True(File.Exists(Path.Combine(root, bare, "DATA.BIN")));
+				using (Answer.With(Answer.Click("Yes")))
+				{
+					Select(Entries(games, "panelSavedDataPSP").Single(e => e.GameName == ""));
+					Click(games, "buttonDeleteOnPSP_Click");
+				}
+				Assert.False(Directory.Exists(Path.Combine(card, "PSP", "SAVEDATA", bare)));
 			}
 			finally
 			{
 				window.Close();
-				foreach (string s in saves)
+				foreach (string s in saves.Concat(new[] { bare }))
 					if (Directory.Exists(Path.Combine(root, s))) Directory.Delete(Path.Combine(root, s), true);
 			}
 		}
@@ -146,6 +166,11 @@ namespace PSPFeeder.Tests
 				}
 				Assert.False(Directory.Exists(Path.Combine(card, "PSP", "GAME", "OLD")));
 				Assert.Equal("New Game", Entries(games, "panelInstalledGames").Single().GameName);
+
+				using (Answer.With(Answer.Files(pbp), f => { Answer.Controls(f).OfType<TextBox>().First().Text = ""; Answer.Click("Install")(f); }))
+					Click(games, "buttonAdd_Click");
+				Assert.False(File.Exists(Path.Combine(card, "PSP", "GAME", "EBOOT.PBP")));
+				Assert.Single(Directory.GetDirectories(Path.Combine(card, "PSP", "GAME"), "UCES*"), d => File.Exists(Path.Combine(d, "EBOOT.PBP")));
 			}
 			finally
 			{
@@ -193,9 +218,11 @@ namespace PSPFeeder.Tests
 			Assert.False(new CPSFReader().readPSFStream());
 
 			CPSFReader good = new CPSFReader();
-			good.openPSFFile(Write(Path.Combine(dir, "good.SFO"), Psf("TITLE", "Name")));
+			string goodFile = Write(Path.Combine(dir, "good.SFO"), Psf("TITLE", "Name"));
+			good.openPSFFile(goodFile);
 			Assert.True(good.readPSFStream());
 			Assert.Equal("Name", good.getValueByKey("TITLE"));
+			Write(goodFile, Psf("TITLE", "Other"));
 		}
 
 		[Fact]

@@ -18,7 +18,7 @@ namespace PSPFeeder.Tests
 		{
 			string dir = TestFolders.Make();
 			string vcf = Path.Combine(dir, "two.vcf");
-			File.WriteAllText(vcf, "BEGIN:VCARD\r\nVERSION:3.0\r\nN:Smith;Jan;;;\r\nFN:Jan Smith\r\nTEL;TYPE=home,voice:0123 456\r\nEMAIL;TYPE=internet:jan@example.com\r\nADR;TYPE=work:;;1 High St;Town;;AB1 2CD;UK\r\nEND:VCARD\r\n" +
+			File.WriteAllText(vcf, "BEGIN:VCARD\r\nVERSION:3.0\r\nN:Smith;Jan;;;\r\nFN:Jan Smith\r\nTEL;TYPE=home,voice:0123 456\r\nEMAIL;TYPE=internet:jan@example.com\r\nADR;TYPE=work:;;1 High St;Town;;AB1 2CD;UK\r\nORG:Acme;Sales\r\nREV:19951031T222710Z\r\nEND:VCARD\r\n" +
 				"BEGIN:VCARD\r\nVERSION:3.0\r\nN:Jones;Ann;;;\r\nFN:Ann Jones\r\nNICKNAME:Norrie,Nono\r\nTEL;TYPE=cell:0789\r\nEMAIL;TYPE=internet:ann@example.com\r\nEND:VCARD\r\n");
 
 			Queue cards = vCard.ReadVCF(vcf);
@@ -37,6 +37,8 @@ namespace PSPFeeder.Tests
 			Assert.Equal("0123 456", tel.TelephoneNumber);
 			Assert.Equal(LOCATION.home, tel.LocationType);
 			Assert.Equal("jan@example.com", ((EMAIL_Definition)again.EMAIL[0]).EmailAddress);
+			Assert.Equal(new[] { "Acme", "Sales" }, again.ORG);
+			Assert.Equal(new DateTime(1995, 10, 31, 22, 27, 10, DateTimeKind.Utc), vCard.GetCardRevisionDate(again).ToUniversalTime());
 		}
 
 		[Fact]

@@ -43,13 +43,16 @@ namespace was.vcard
             if(a.FamilyName == b.FamilyName && a.GivenName == b.GivenName) return false;
             return true;
         }
+        /// <summary>
+        /// Equals and the hash agree with ==: only FamilyName and GivenName count.
+        /// </summary>
         public override int GetHashCode()
         {            
-            return base.GetHashCode();
+            return (FamilyName + "\0" + GivenName).GetHashCode();
         }
         public override bool Equals(object obj)
         {
-            return base.Equals (obj);
+            return obj is N_Definition && this == (N_Definition)obj;
         }
         #endregion
     }

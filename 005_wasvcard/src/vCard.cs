@@ -1,5 +1,6 @@
 using System;
 using System.Collections;
+using System.Globalization;
 using System.IO;
 using System.Text;
 using System.Xml.Serialization;
@@ -47,7 +48,9 @@ namespace was.vcard
 
 
 			// Reads one physical line at a time; a card's fields are kept in vc until an END line
-			// queues it, so the order BEGIN, fields, END matters.
+			// queues it, so the order BEGIN, fields, END matters. The reader is closed however the
+			// loop ends.
+			using(sr)
 			while((s = sr.ReadLine()) != null)
 			{
 				// support for "quoted-printable"
@@ -278,9 +281,10 @@ namespace was.vcard
                                 {
                                     String telDataType = dataType[i];
 
-                                    // This is reassigned for each parameter piece, so only the
-                                    // last piece decides it; "TEL;TYPE=msg;PREF" ends up false.
-                                    TEL.IsVoiceMessageCapable = TypePresent(telDataType, "msg");
+                                    if (TypePresent(telDataType, "msg"))
+                                    {
+                                        TEL.IsVoiceMessageCapable = true;
+                                    }
 
                                     // Substring tests catch type names inside other words too, so
                                     // any piece containing "car" sets car.
@@ -353,9 +357,10 @@ namespace was.vcard
                                 {
                                     String emailDataType = dataType[i];
 
-                                    // Like the TEL flag, this is overwritten per piece, so "pref"
-                                    // counts only when it is in the last parameter piece.
-                                    EMAIL.IsPref = TypePresent(emailDataType, "pref");
+                                    if (TypePresent(emailDataType, "pref"))
+                                    {
+                                        EMAIL.IsPref = true;
+                                    }
 
                                     if (TypePresent(emailDataType, "internet"))
                                     {
@@ -486,10 +491,6 @@ namespace was.vcard
                     }
 				}
 			}
-			// The reader is closed only on normal completion; an exception during parsing leaves
-			// it open.
-			sr.Close();
-
 			return vcQueue;
 		}
 	
@@ -654,10 +655,9 @@ namespace was.vcard
 				{
 					line = "EMAIL;";
 
-					// pref is written as ",pref", so with no email type the line becomes
-					// "EMAIL;,pref:".
+					// pref follows the email type, or is the only type: "EMAIL;TYPE=pref:".
 					if(em.EmailType != 0)	{line = line + "TYPE=" + em.EmailType.ToString().ToLower();}
-					if(em.IsPref)		{line += ",pref";}
+					if(em.IsPref)		{line += (em.EmailType != 0 ? ",pref" : "TYPE=pref");}
 
 					line = line + ":" + em.EmailAddress;
 
@@ -687,9 +687,9 @@ namespace was.vcard
 				{
 					line = line + value + ";";
 				}
-				// trimPattern holds only ',', so the trailing ';' after the last ORG part is kept,
-				// e.g. "ORG:Acme;Sales;".
-				line = line.TrimEnd(trimPattern);
+				// Every trailing ';' is dropped, e.g. "ORG:Acme;Sales", so empty trailing units also
+				// vanish.
+				line = line.TrimEnd(';');
 				fi.Enqueue(line + "\r\n");
 			}
 
@@ -824,9 +824,14 @@ namespace was.vcard
 			// load the REV date
 			String stringDate = vcard.REV;
 
-			// Uses the current culture; a null REV gives DateTime.MinValue, and text that cannot
-			// be parsed throws FormatException.
-			DateTime dt = Convert.ToDateTime(stringDate);
+			// Takes the compact ISO form of vCard files, e.g. "19951031T222710Z", or else the
+			// current culture; a null REV gives DateTime.MinValue, and text that cannot be parsed
+			// throws FormatException.
+			DateTime dt;
+			if(stringDate == null || !DateTime.TryParseExact(stringDate, new string[] {"yyyyMMdd'T'HHmmssK", "yyyyMMdd'T'HHmmss", "yyyyMMdd"}, CultureInfo.InvariantCulture, DateTimeStyles.None, out dt))
+			{
+				dt = Convert.ToDateTime(stringDate);
+			}
 
 			return dt;
 		}

@@ -97,6 +97,8 @@ namespace was.pspf.addressbook {
 			Bitmap contactlarge = new Bitmap(typeof(PSPFAddressBook),"contactlarge.gif");
 			pg.addGraphic(contact,"contact.gif");
 			pg.addGraphic(contactlarge,"contactlarge.gif");
+			contact.Dispose();
+			contactlarge.Dispose();
 			// The graphics are added while graphicsPath still points at the card folder. Only
 			// afterwards is it switched to the relative path the pages reference.
 			pg.graphicsPath = @"../graphics";
@@ -517,20 +519,20 @@ namespace was.pspf.addressbook {
 					}
 					_output += "<br>";
 				}
-				if (sc.CATEGORIES != null && sc.CATEGORIES.Count != 0 )
+			}
+			if (sc.CATEGORIES != null && sc.CATEGORIES.Count != 0 )
+			{
+				_output += "categories:&nbsp;";
+				foreach (string cat in sc.CATEGORIES) 
 				{
-					_output += "categories:&nbsp;";
-					foreach (string cat in sc.CATEGORIES) 
-					{
-						_output += cat + "<br>&nbsp;&nbsp;";
-					}
-					_output += "<br>";
+					_output += cat + "<br>&nbsp;&nbsp;";
 				}
-				if (sc.NOTE != null && sc.NOTE != "")
-				{
-					_output += "<b>Note:</b><br>";
-					_output += sc.NOTE + "<br>";
-				}
+				_output += "<br>";
+			}
+			if (sc.NOTE != null && sc.NOTE != "")
+			{
+				_output += "<b>Note:</b><br>";
+				_output += sc.NOTE + "<br>";
 			}
 			
 			return _output;

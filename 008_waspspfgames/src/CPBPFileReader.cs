@@ -73,23 +73,25 @@ namespace was.pspf.games {
                 FileStream newFile = new FileStream(pngFile, FileMode.Create);
                 BinaryWriter bw = new BinaryWriter(newFile);
 
-                // Length comes from dataOffset minus firstOffset, not from imageOffset; zero or
-                // negative writes an empty file.
-                int imageLen = (int)(dataOffset - firstOffset);
+                // The icon runs from its own offset to the next entry's; zero or negative writes
+                // an empty file.
+                int imageLen = (int)(dataOffset - imageOffset);
                 if(imageLen > 0)
                     bw.Write(br.ReadBytes(imageLen));
                
                 bw.Close();
                 newFile.Close();
 
-                FileStream fs2 = new FileStream(pngFile, FileMode.Open);
-                Bitmap tempBmp = new Bitmap(fs2);
-                // Clone keeps the image usable after the temporary bitmap and stream are closed
-                // and the file is deleted.
-                _gameData.GameImage = (Bitmap)tempBmp.Clone();
+                // The stream is closed even when the icon cannot be read.
+                using (FileStream fs2 = new FileStream(pngFile, FileMode.Open))
+                {
+                    Bitmap tempBmp = new Bitmap(fs2);
+                    // A drawn copy keeps the image usable after the temporary bitmap and stream
+                    // are closed and the file is deleted.
+                    _gameData.GameImage = new Bitmap(tempBmp);
 
-                tempBmp.Dispose();
-                fs2.Close();
+                    tempBmp.Dispose();
+                }
 
                 File.Delete(pngFile);
             } 

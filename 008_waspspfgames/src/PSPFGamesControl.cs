@@ -740,13 +740,13 @@ namespace was.pspf.games
 		#region Utility Functions
 		private void readSFOFile(string savegamefolder, ref CSavedGameData sgd)
 		{
-			// Without PARAM.SFO the entry is still listed by the caller, but GameSavePath and
-			// GameName stay unset, so copy and delete actions have no path for it.
+			// Without PARAM.SFO the entry is still listed by the caller with its folder, so copy
+			// and delete actions work on it, but GameName stays unset.
+			sgd.GameSavePath = savegamefolder;
 			if(!System.IO.File.Exists(savegamefolder + "\\PARAM.SFO"))
 			{
 				return;
 			}
-			sgd.GameSavePath = savegamefolder;
 			FileStream fs = new FileStream(savegamefolder + "\\PARAM.SFO",FileMode.Open,FileAccess.Read,FileShare.Read,1000,true);
 			
 			BinaryReader br = new BinaryReader(fs);
@@ -923,7 +923,7 @@ namespace was.pspf.games
 		private void copyFiles(string src, string destination)
 		{
 			// Only files directly inside the folder are copied, not subfolders. Existing files are
-			// overwritten, and a file that fails to copy is skipped without any message.
+			// overwritten, and a file that fails to copy is reported and skipped.
 			string[] files = Directory.GetFiles(src);
 			foreach(string file in files)
 			{
@@ -933,8 +933,9 @@ namespace was.pspf.games
 				{
 				File.Copy(file,destination + "\\" + nixtamilfile,true);
 				}
-				catch(System.Exception)
+				catch(System.Exception ex)
 				{
+					MessageBox.Show(this,"Could not copy " + nixtamilfile + ":\r\n" + ex.Message,"Copy failed",MessageBoxButtons.OK,MessageBoxIcon.Error);
 				}
 			}
 		}
@@ -1140,8 +1141,6 @@ namespace was.pspf.games
 				{
 					this.Refresh();
 					this.Cursor = Cursors.WaitCursor;
-					string gameroot = _pspPath + @"\PSP\GAME\" + cgpic.installDirectory;
-					System.IO.Directory.CreateDirectory(gameroot);
 					
 					if(cgpic.installDirectory == "")
 					{
@@ -1152,7 +1151,8 @@ namespace was.pspf.games
 						{
 							try
 							{
-								string number = game.Substring(5,5);
+								// The number after the four letters of a folder name such as UCES00042.
+								string number = Path.GetFileName(game).Substring(4);
 								int static_number = System.Convert.ToInt32(number);
 								if(greatest < static_number)
 									greatest		= static_number;
@@ -1165,6 +1165,9 @@ namespace was.pspf.games
 						greatest++;
 						cgpic.installDirectory = cgpic.installDirectory + greatest.ToString();
 					}
+					// The folder is named only now, so a generated name is part of it.
+					string gameroot = _pspPath + @"\PSP\GAME\" + cgpic.installDirectory;
+					System.IO.Directory.CreateDirectory(gameroot);
 					// An existing EBOOT.PBP is never replaced. The cursor is reset before the
 					// message because this path returns before the reset at the end.
 					if(System.IO.File.Exists(gameroot + @"\EBOOT.PBP" ))

@@ -6,7 +6,7 @@ namespace was.pspf.games
 {
     public class CPSFReader
     {
-        FileStream       _fs;
+        Stream           _fs;
         BinaryReader     _br;
         Int64            _binaryReaderStart;
 
@@ -30,7 +30,8 @@ namespace was.pspf.games
 
             try
             {
-                _fs = new FileStream(path, FileMode.Open);
+                // The file is read whole and closed at once, so no handle is kept.
+                _fs = new MemoryStream(File.ReadAllBytes(path));
                 if (_fs != null)
                 {
                     _br = new BinaryReader(_fs);
@@ -52,7 +53,7 @@ namespace was.pspf.games
         public void setPSFBinaryReader(ref BinaryReader br)
         {
             _br = br;
-            _fs = (FileStream) br.BaseStream;
+            _fs = br.BaseStream;
             // Offsets are later taken from this position, so the stream must already sit at the
             // PSF header.
             _binaryReaderStart = _fs.Position;
