@@ -3,6 +3,7 @@ using System.Collections;
 using System.IO;
 using was.pspf;
 using was.pspf.photos;
+using was.pspf.video;
 using Xunit;
 using static PSPFeeder.Tests.TestFolders;
 
@@ -68,6 +69,36 @@ namespace PSPFeeder.Tests
 			blocked.OnAllCopyingComplete += (s, cea) => completed++;
 			blocked.CopyTracks();
 			Assert.Equal(1, completed);
+		}
+
+		[Fact]
+		public void ListsCopiedOneAfterAnotherAreMarkedByTheirOwnTracks()
+		{
+			CopyList photos = new CopyList();
+			sCopyLists first = new sCopyLists("first"), second = new sCopyLists("second");
+			first.memberTrackDetails.Add(new PhotoCopyDetails(true));
+			second.memberTrackDetails.AddRange(new[] { new PhotoCopyDetails(true), new PhotoCopyDetails(true) });
+			photos.AddList(first);
+			photos.AddList(second);
+			photos.GetNextList();
+			photos.InformTrackCopied(true);
+			photos.GetNextList();
+			photos.InformTrackCopied(true);
+			photos.InformTrackCopied(false);
+			Assert.Equal(ECopyStatus.COPY_OK, ((PhotoCopyDetails)second.memberTrackDetails[0]).CopyStatus);
+			Assert.Equal(ECopyStatus.COPY_FAIL, ((PhotoCopyDetails)second.memberTrackDetails[1]).CopyStatus);
+
+			was.pspf.music.CopyList music = new was.pspf.music.CopyList();
+			was.pspf.music.sCopyLists one = new was.pspf.music.sCopyLists("one"), two = new was.pspf.music.sCopyLists("two");
+			one.memberTrackDetails.Add(new was.pspf.music.s_mhltData());
+			two.memberTrackDetails.Add(new was.pspf.music.s_mhltData());
+			music.AddList(one);
+			music.AddList(two);
+			music.GetNextList();
+			music.InformTrackCopied(true);
+			music.GetNextList();
+			music.InformTrackCopied(false);
+			Assert.Equal(ECopyStatus.COPY_FAIL, ((was.pspf.music.s_mhltData)two.memberTrackDetails[0]).CopyStatus);
 		}
 	}
 }

@@ -1,5 +1,6 @@
 using System;
 using System.Collections;
+using System.ComponentModel;
 using System.IO;
 using System.Linq;
 using System.Windows.Forms;
@@ -88,6 +89,10 @@ namespace PSPFeeder.Tests
 			Assert.True(WaitFor(() => File.Exists(Path.Combine(Folder("Rock"), "a.wav")) && File.Exists(Path.Combine(Folder("Rock"), "b.wav"))));
 			WaitFor(() => Get<Label>(_music, "labelCopyToPSPProgress").Text == "Copying track 2 of 2 to PSP");
 			Assert.Equal("Copying track 2 of 2 to PSP", Get<Label>(_music, "labelCopyToPSPProgress").Text);
+			string plain = Write(Path.Combine(source, "notes"), new byte[3]);
+			using (Answer.With(Answer.Files(plain)))
+				Click(_music, "labelAddMusic_Click");
+			Assert.True(WaitFor(() => File.Exists(Path.Combine(Folder("Rock"), "notes"))));
 
 			string album = Path.Combine(Make(), "Album");
 			Wav(Path.Combine(album, "x.wav"), 10);
@@ -123,14 +128,30 @@ namespace PSPFeeder.Tests
 			Connect();
 			SelectFolder("Rock");
 			string dropped = Wav(Path.Combine(Make(), "dropped.wav"), 10);
-			Call(_music, "listViewTracks_DragDrop", Tracks, new DragEventArgs(new DataObject(DataFormats.FileDrop, new[] { dropped }), 0, -1, -1, DragDropEffects.Copy, DragDropEffects.Copy));
+			Drop(_music, "listViewTracks_DragDrop", Tracks, new[] { dropped });
 			Assert.True(WaitFor(() => File.Exists(Path.Combine(Folder("Rock"), "dropped.wav")) && !Get<Panel>(_music, "panelCopyToPSPProgress").Visible));
+			ListViewItem two = Tracks.Items.Cast<ListViewItem>().First(i => i.Text == "two");
+			Drop(_music, "listViewTracks_DragDrop", Tracks, new[] { Wav(Path.Combine(Make(), "ontrack.wav"), 10) }, two.Bounds);
+			Assert.True(WaitFor(() => File.Exists(Path.Combine(Folder("Rock"), "ontrack.wav")) && !Get<Panel>(_music, "panelCopyToPSPProgress").Visible));
 
 			ListViewItem one = Tracks.Items.Cast<ListViewItem>().First(i => i.Text == "one");
 			TreeNode pop = Tree.Nodes[0].Nodes.Cast<TreeNode>().First(n => n.Text == "Pop");
-			System.Drawing.Point at = Tree.PointToScreen(new System.Drawing.Point(pop.Bounds.X + 2, pop.Bounds.Y + 2));
-			Call(_music, "treeViewPSPMusicFolders_DragDrop", Tree, new DragEventArgs(new DataObject(one), 0, at.X, at.Y, DragDropEffects.Move, DragDropEffects.Move));
+			Drop(_music, "treeViewPSPMusicFolders_DragDrop", Tree, one, pop.Bounds);
 			Assert.True(WaitFor(() => File.Exists(Path.Combine(Folder("Pop"), "one.wav")) && !File.Exists(Path.Combine(Folder("Rock"), "one.wav"))));
+
+			SelectFolder("Rock");
+			using (Answer.With(Answer.Files(Wav(Path.Combine(Make(), "one.wav"), 10))))
+				Click(_music, "labelAddMusic_Click");
+			Assert.True(WaitFor(() => File.Exists(Path.Combine(Folder("Rock"), "one.wav")) && !Get<Panel>(_music, "panelCopyToPSPProgress").Visible));
+
+			two = Tracks.Items.Cast<ListViewItem>().First(i => i.Text == "two");
+			TreeNode rock = Tree.Nodes[0].Nodes.Cast<TreeNode>().First(n => n.Text == "Rock");
+			Drop(_music, "treeViewPSPMusicFolders_DragDrop", Tree, two, rock.Bounds);
+			Assert.True(WaitFor(() => Get<ArrayList>(_music, "_pathsToDelete").Count == 0));
+			Assert.True(File.Exists(Path.Combine(Folder("Rock"), "two.wav")));
+
+			_music.pspDisconnected();
+			Drop(_music, "treeViewPSPMusicFolders_DragDrop", Tree, new[] { dropped });
 		}
 
 		[Fact]
@@ -138,6 +159,7 @@ namespace PSPFeeder.Tests
 		{
 			Connect();
 			Assert.True(Get<Label>(_music, "labelPlayButton").Visible);
+			Assert.Equal(0, Get<was.mediarouter.IMediaRouter>(_music, "mediaplayer").getVolume());
 			SelectFolder("Rock");
 			string first = Tracks.Items[0].Text, second = Tracks.Items[1].Text;
 			SelectTracks(first);
@@ -150,6 +172,8 @@ namespace PSPFeeder.Tests
 			was.mediarouter.IMediaRouter player = Get<was.mediarouter.IMediaRouter>(_music, "mediaplayer");
 			Click(_music, "labelPlayButton_Click");
 			Assert.True(player.IsPaused());
+			player.Stop();
+			Assert.False(player.IsPaused());
 			Click(_music, "labelPlayButton_Click");
 			Assert.True(player.IsPlaying());
 
@@ -196,6 +220,21 @@ namespace PSPFeeder.Tests
 			Call(_music, "listViewTracks_AfterLabelEdit", Tracks, new LabelEditEventArgs(track.Index, "Jazz Remastered"));
 			Assert.True(File.Exists(Path.Combine(Folder("Jazz"), "Jazz Remastered.wav")));
 			Assert.False(File.Exists(Path.Combine(Folder("Jazz"), "Jazz.wav")));
+
+			SelectTracks("Jazz Remastered");
+			track = Tracks.SelectedItems[0];
+			Call(_music, "listViewTracks_BeforeLabelEdit", Tracks, new LabelEditEventArgs(track.Index));
+			Call(_music, "listViewTracks_AfterLabelEdit", Tracks, new LabelEditEventArgs(track.Index, "Jazz/Live"));
+			Assert.True(File.Exists(Path.Combine(Folder("Jazz"), "Jazz Remastered.wav")));
+
+			for (int i = 0; i < 40; i++)
+				Directory.CreateDirectory(Folder("Album" + i));
+			_music.pspPath = _card;
+			ScrollPastRoot(Tree);
+			Call(_music, "contextMenuStripTreeView_Opening", Tree, new CancelEventArgs());
+			Assert.False(Get<ToolStripMenuItem>(_music, "deleteToolStripMenuItemTreeView").Enabled);
+			Click(_music, "deleteToolStripMenuItemTreeView_Click");
+			Assert.True(Directory.Exists(Folder("Rock")));
 		}
 
 		[Fact]

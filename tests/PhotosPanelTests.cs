@@ -1,4 +1,6 @@
 using System;
+using System.Collections;
+using System.ComponentModel;
 using System.IO;
 using System.Linq;
 using System.Windows.Forms;
@@ -119,17 +121,29 @@ namespace PSPFeeder.Tests
 			_photos.pspPath = _card;
 			SelectAlbum("Trip");
 			string dropped = Picture(Path.Combine(Make(), "dropped.jpg"));
-			DataObject files = new DataObject(DataFormats.FileDrop, new[] { dropped });
-			Call(_photos, "listViewPhotos_DragDrop", List, new DragEventArgs(files, 0, -1, -1, DragDropEffects.Copy, DragDropEffects.Copy));
+			Drop(_photos, "listViewPhotos_DragDrop", List, new[] { dropped });
 			Assert.True(WaitFor(() => File.Exists(Path.Combine(Album("Trip"), "dropped.jpg"))));
+			ListViewItem hill = List.Items.Cast<ListViewItem>().First(i => i.Text == "hill");
+			Drop(_photos, "listViewPhotos_DragDrop", List, new[] { Picture(Path.Combine(Make(), "onphoto.jpg")) }, hill.Bounds);
+			Assert.True(WaitFor(() => File.Exists(Path.Combine(Album("Trip"), "onphoto.jpg"))));
 
-			WaitFor(() => { Click(_photos, "timerRefesh_Tick"); return List.Items.Count == 3; });
+			WaitFor(() => { Click(_photos, "timerRefesh_Tick"); return List.Items.Count == 4; });
 			SelectAlbum("Trip");
 			ListViewItem beach = List.Items.Cast<ListViewItem>().First(i => i.Text == "beach");
 			TreeNode other = Tree.Nodes[0].Nodes.Cast<TreeNode>().First(n => n.Text == "Other");
-			System.Drawing.Point at = Tree.PointToScreen(new System.Drawing.Point(other.Bounds.X + 2, other.Bounds.Y + 2));
-			Call(_photos, "treeViewPhotos_DragDrop", Tree, new DragEventArgs(new DataObject(beach), 0, at.X, at.Y, DragDropEffects.Move, DragDropEffects.Move));
+			Drop(_photos, "treeViewPhotos_DragDrop", Tree, beach, other.Bounds);
 			Assert.True(WaitFor(() => File.Exists(Path.Combine(Album("Other"), "beach.jpg")) && !File.Exists(Path.Combine(Album("Trip"), "beach.jpg"))));
+
+			WaitFor(() => { Click(_photos, "timerRefesh_Tick"); return List.Items.Count == 3; });
+			SelectAlbum("Trip");
+			hill = List.Items.Cast<ListViewItem>().First(i => i.Text == "hill");
+			TreeNode trip = Tree.Nodes[0].Nodes.Cast<TreeNode>().First(n => n.Text == "Trip");
+			Drop(_photos, "treeViewPhotos_DragDrop", Tree, hill, trip.Bounds);
+			Assert.True(WaitFor(() => Get<ArrayList>(_photos, "_pathsToDelete").Count == 0));
+			Assert.True(File.Exists(Path.Combine(Album("Trip"), "hill.png")));
+
+			_photos.pspDisconnected();
+			Drop(_photos, "treeViewPhotos_DragDrop", Tree, new[] { dropped });
 		}
 
 		[Fact]
@@ -156,13 +170,33 @@ namespace PSPFeeder.Tests
 			SelectPhoto("Party");
 			Click(_photos, "buttonDelete_Click");
 			Assert.False(Directory.Exists(Album("Party")));
+
+			for (int i = 0; i < 40; i++)
+				Directory.CreateDirectory(Album("Album" + i));
+			_photos.pspPath = _card;
+			ScrollPastRoot(Tree);
+			Call(_photos, "contextMenuStripTreeView_Opening", Tree, new CancelEventArgs());
+			Assert.False(Get<ToolStripMenuItem>(_photos, "deleteToolStripMenuItemTreeView").Enabled);
+			Click(_photos, "deleteToolStripMenuItemTreeView_Click");
+			Assert.True(Directory.Exists(Album("Trip")));
+
+			ListViewItem trip = SelectPhoto("Trip");
+			Call(_photos, "listViewPhotos_BeforeLabelEdit", List, new LabelEditEventArgs(trip.Index));
+			Call(_photos, "listViewPhotos_AfterLabelEdit", List, new LabelEditEventArgs(trip.Index, "Trip/2"));
+			Assert.True(Directory.Exists(Album("Trip")));
 		}
 
 		[Fact]
 		public void DoubleClickOpensTheViewerAndWallpaperIsSet()
 		{
+			Write(Path.Combine(Album("Trip"), "broken.jpg"), new byte[] { 1, 2, 3 });
 			Connect();
 			SelectAlbum("Trip");
+			SelectPhoto("broken");
+			Click(_photos, "listViewPhotos_DoubleClick");
+			Click(_photos, "labelSetWallpaper_Click");
+			Assert.DoesNotContain(Application.OpenForms.Cast<Form>(), f => f is CPictureView);
+			List.SelectedItems.Clear();
 			SelectPhoto("beach");
 			Click(_photos, "listViewPhotos_DoubleClick");
 			Assert.Contains(Application.OpenForms.Cast<Form>(), f => f is CPictureView);

@@ -122,6 +122,27 @@ namespace PSPFeeder.Tests
 			return f;
 		}
 
+		/// <summary>
+		/// Runs the panel's drop handler for data let go just inside the bounds of a node or item of
+		/// the target, or outside every one when no bounds are given. Files are copied, items moved.
+		/// </summary>
+		public static void Drop(object panel, string handler, Control target, object data, Rectangle? on = null)
+		{
+			Point at = on == null ? new Point(-1, -1) : target.PointToScreen(new Point(on.Value.X + 2, on.Value.Y + 2));
+			DragDropEffects effect = data is string[] ? DragDropEffects.Copy : DragDropEffects.Move;
+			IDataObject d = data is string[] ? new DataObject(DataFormats.FileDrop, data) : new DataObject(data);
+			Call(panel, handler, target, new DragEventArgs(d, 0, at.X, at.Y, effect, effect));
+		}
+
+		/// <summary>Selects the tree's root and scrolls its last folder to the top, away from the root.</summary>
+		public static void ScrollPastRoot(TreeView tree)
+		{
+			tree.Nodes[0].Expand();
+			tree.SelectedNode = tree.Nodes[0];
+			tree.TopNode = tree.Nodes[0].LastNode;
+			Application.DoEvents();
+		}
+
 		/// <summary>Runs the window's messages until the condition holds (ten seconds at most).</summary>
 		public static bool WaitFor(Func<bool> condition)
 		{

@@ -43,6 +43,11 @@ namespace was.pspf
 		/// </summary>
 		public bool StopCopyAbort;
 
+		/// <summary>
+		/// The sources whose copy landed at the target; a move deletes only these.
+		/// </summary>
+		public ArrayList copiedSources = new ArrayList();
+
 		private Queue _items;
 		private string _target;
 
@@ -78,7 +83,10 @@ namespace was.pspf
 					{
 						string destination = _target + "\\" + Path.GetFileName(source);
 						if(!samePath(source, destination))
+						{
 							File.Copy(source, destination, true);
+							copiedSources.Add(source);
+						}
 					}
 					catch(Exception e)
 					{

@@ -173,8 +173,10 @@ namespace was.pspf.music
 
         public sCopyLists GetNextList()
         {
-            // Throws when the queue is empty; check AllListsCopied first.
+            // Throws when the queue is empty; check AllListsCopied first. Tracks are counted
+            // again from 1 in each list.
             _currentCopyList = (sCopyLists)_copyLists.Dequeue();
+            _currentTrack = 1;
             return _currentCopyList;
         }
 
@@ -190,8 +192,7 @@ namespace was.pspf.music
 
         public void InformTrackCopied(bool success)
         {
-            // Uses the running track number across the whole copy, not a position within the
-            // current list.
+            // Uses the track's position within the current list.
             _currentCopyList.markProcessed(_currentTrack, success);
             _currentTrack++;
         }

@@ -1679,6 +1679,11 @@ namespace was.pspf.music {
 		/// </summary>
 		private void listViewTracks_AfterLabelEdit(object sender, System.Windows.Forms.LabelEditEventArgs e) {
 			if(e.Label == null) return;
+			// A name that cannot be a file name is refused, and the old one stays.
+			if(e.Label.IndexOfAny(Path.GetInvalidFileNameChars()) >= 0) {
+				e.CancelEdit = true;
+				return;
+			}
 			string text = e.Label;
 			string path = (string)listViewTracks.SelectedItems[0].Tag;
 			string npath = Path.Combine(Path.GetDirectoryName(path), Path.GetFileName(path).Replace(_preEditText, text));
@@ -1894,7 +1899,7 @@ namespace was.pspf.music {
 					s_mhltData tohandle = new s_mhltData();
 					root = destination;
 					tohandle.path = src;
-					tohandle.track_name = src.Substring(src.LastIndexOf("\\")+1, src.LastIndexOf(".")-src.LastIndexOf("\\")-1);
+					tohandle.track_name = Path.GetFileNameWithoutExtension(src);
 					q.Enqueue(tohandle);
 				}
 			}
@@ -2051,12 +2056,15 @@ namespace was.pspf.music {
 						panelCurrentlyPlaying.Visible = true;
 					}
 				}
-				// Sources of a drag-move are deleted only after the whole copy batch has finished.
-				// Each deleted file adds one back to the in-memory quota.
+				// Sources of a drag-move are deleted only after the whole copy batch has finished,
+				// and only those whose copy landed. Each deleted file adds one back to the in-memory
+				// quota.
 				foreach(string file in _pathsToDelete) {
+					if(!_ctpsp.copiedSources.Contains(file)) continue;
 					_currentCopyQuota++;
 					System.IO.File.Delete(file);
 				}
+				_pathsToDelete.Clear();
 				this.panelCopyToPSPProgress.Visible = false;
 				progressBarCopy.Value = 0;
 				string replace;
@@ -2065,7 +2073,7 @@ namespace was.pspf.music {
 				} else {
 					replace = _pspMusicRoot+treeViewPSPMusicFolders.SelectedNode.Text+"\\";
 				}
-				listFileContent((string)treeViewPSPMusicFolders.SelectedNode.Tag, replace);
+				if(treeViewPSPMusicFolders.SelectedNode != null) listFileContent((string)treeViewPSPMusicFolders.SelectedNode.Tag, replace);
 				_musicUpdated = true;
 			}
 		}
@@ -2305,7 +2313,8 @@ namespace was.pspf.music {
 			object o = data.GetData(DataFormats.FileDrop);
 			if(o != null) {
 				ArrayList sources = new ArrayList((Array)o);
-				if(target == null) {
+				// A drop on a track goes into the selected folder, as a drop on empty space does.
+				if(target == null || !Directory.Exists((string)target.Tag)) {
 					copyMusictoPSP(ref sources, (string)treeViewPSPMusicFolders.SelectedNode.Tag);
 				} else {
 					copyMusictoPSP(ref sources, (string)target.Tag);
@@ -2340,6 +2349,8 @@ namespace was.pspf.music {
 			System.Drawing.Point pt = treeViewPSPMusicFolders.PointToClient(new Point(e.X, e.Y));
 			int nX = pt.X;
 			int nY = treeViewPSPMusicFolders.PointToClient(new Point(e.Y, e.Y)).Y;
+			// Without a device the tree is empty and there is no folder to drop into.
+			if(treeViewPSPMusicFolders.Nodes.Count == 0) return;
 			_pathsToDelete.Clear();
 			TreeNode target = treeViewPSPMusicFolders.GetNodeAt(nX, nY);
 			if(target == null) target = treeViewPSPMusicFolders.Nodes[0];
@@ -2370,7 +2381,7 @@ namespace was.pspf.music {
 		}
 
 		/// <summary>
-		/// Subfolders offer only Delete. The top node offers only Add Folder and Create Folder.
+		/// Subfolders offer only Delete. The root node offers only Add Folder and Create Folder.
 		/// </summary>
 		private void contextMenuStripTreeView_Opening(object sender, System.ComponentModel.CancelEventArgs e) {
             this.addFolderToolStripMenuItemTreeView.Enabled = false;
@@ -2378,7 +2389,7 @@ namespace was.pspf.music {
 			this.deleteToolStripMenuItemTreeView.Enabled = false;
 
 			if(this.treeViewPSPMusicFolders.SelectedNode != null) {
-                if(this.treeViewPSPMusicFolders.SelectedNode != this.treeViewPSPMusicFolders.TopNode) {
+                if(this.treeViewPSPMusicFolders.SelectedNode != this.treeViewPSPMusicFolders.Nodes[0]) {
 					this.deleteToolStripMenuItemTreeView.Enabled = true;
 				} else {
 					this.addFolderToolStripMenuItemTreeView.Enabled = true;
@@ -2396,18 +2407,18 @@ namespace was.pspf.music {
 		}
 
 		/// <summary>
-		/// The top node is never deleted. Delete errors are ignored and the tree is always rebuilt,
-		/// with the root selected.
+		/// The root node is never deleted, however the tree is scrolled. Delete errors are ignored
+		/// and the tree is always rebuilt, with the root selected.
 		/// </summary>
 		private void deleteToolStripMenuItemTreeView_Click(object sender, System.EventArgs e) {
-			if(this.treeViewPSPMusicFolders.SelectedNode != null && this.treeViewPSPMusicFolders.SelectedNode != this.treeViewPSPMusicFolders.TopNode) {
+			if(this.treeViewPSPMusicFolders.SelectedNode != null && this.treeViewPSPMusicFolders.SelectedNode != this.treeViewPSPMusicFolders.Nodes[0]) {
                 string path = (string)this.treeViewPSPMusicFolders.SelectedNode.Tag;
 				if(Directory.Exists(path)) {
 					try {
 						Directory.Delete(path, true);
 					} catch(Exception) {}
 				}
-				this.populateTreeContent(this.treeViewPSPMusicFolders.TopNode.IsExpanded, this.treeViewPSPMusicFolders.TopNode.Text);
+				this.populateTreeContent(this.treeViewPSPMusicFolders.Nodes[0].IsExpanded, this.treeViewPSPMusicFolders.Nodes[0].Text);
 			}
 		}
 	}

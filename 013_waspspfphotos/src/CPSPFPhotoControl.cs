@@ -1052,12 +1052,12 @@ namespace was.pspf.photos
 
 						// Add a thumbnail image ( the bitmap must not be disposed off before getting a clone so )
 						// the stream IO bit of code is wrapped
+						FileStream fs = null;
 						try
 						{
-							FileStream fs = null;
 							Bitmap bmp = null;
-							// The stream is closed right after cloning, so the file on the card is
-							// not held open while it is listed.
+							// The stream is closed right after cloning, or when the file cannot be
+							// read, so the file on the card is not held open while it is listed.
 							fs = new FileStream(file, FileMode.Open);
 							Bitmap origBitmap	= new Bitmap(fs, false);
 							bmp					= (Bitmap)origBitmap.Clone();
@@ -1078,6 +1078,10 @@ namespace was.pspf.photos
 							// A file that cannot be read still gets a blank 80x60 placeholder, so
 							// the later photos keep their image indexes.
 							imageListThumbnails.Images.Add(new Bitmap(80,60));
+							if(fs != null)
+							{
+								fs.Close();
+							}
 						}
 
 
@@ -1341,11 +1345,15 @@ namespace was.pspf.photos
 				// Setting Maximum to 0 also pulls Value down to 0, which resets the bar for the
 				// next copy.
 				this.progressBarCopy.Maximum = 0;
-				// Dragged files are deleted only after the whole batch has finished copying, which
-				// turns the copy into a move. Each deletion gives back one demo copy, so a move
-				// inside the card costs no quota.
+				// Dragged files are deleted only after the whole batch has finished copying, and
+				// only those whose copy landed, which turns the copy into a move. Each deletion gives
+				// back one demo copy, so a move inside the card costs no quota.
 				foreach(string de in this._pathsToDelete)
 				{
+					if(!_ctpsp.copiedSources.Contains(de))
+					{
+						continue;
+					}
 					_currentCopyQuota ++;
 					File.Delete(de);
 				}
@@ -1527,12 +1535,24 @@ namespace was.pspf.photos
 			}
 			FileStream fs = null;
 			Bitmap bmp = null;
-			fs = new FileStream(path, FileMode.Open);
-			Bitmap origBitmap = new Bitmap(fs, false);
-			bmp = (Bitmap)origBitmap.Clone();
-			origBitmap.Dispose();
-			origBitmap = null;
-			fs.Close();
+			try
+			{
+				fs = new FileStream(path, FileMode.Open);
+				Bitmap origBitmap = new Bitmap(fs, false);
+				bmp = (Bitmap)origBitmap.Clone();
+				origBitmap.Dispose();
+				origBitmap = null;
+				fs.Close();
+			}
+			catch(Exception )
+			{
+				// A file that cannot be read as an image is not shown.
+				if(fs != null)
+				{
+					fs.Close();
+				}
+				return;
+			}
 			if(bmp != null)
 			{
 				// The viewer is given its own copy of the bitmap.
@@ -1564,9 +1584,9 @@ namespace was.pspf.photos
 			}
 
 			this.Cursor = Cursors.WaitCursor;
+			FileStream fs	= null;
 			try
 			{
-				FileStream fs	= null;
 				Bitmap bmp		= null;
 				fs				= new FileStream((string)path, FileMode.Open);
 				Bitmap orig		= new Bitmap(fs, false);
@@ -1579,6 +1599,10 @@ namespace was.pspf.photos
 			catch(Exception )
 			{
 				this.pictureBoxPreview.Image = null;
+				if(fs != null)
+				{
+					fs.Close();
+				}
 			}
 
 			this.Cursor = Cursors.Default;
@@ -1735,6 +1759,12 @@ namespace was.pspf.photos
 			{
 				return;
 			}
+			// Names that cannot be file names are rejected, as names that already exist are below
+			if(e.Label.IndexOfAny(Path.GetInvalidFileNameChars()) >= 0)
+			{
+				timerInvalidRenameCorrection.Enabled = true;
+				return;
+			}
 			string oldPath				= (string)listViewPhotos.SelectedItems[0].Tag;
 			// The old display text is replaced inside the file name so the extension survives. For
 			// example, "beach.jpg" edited from "beach" to "sunset" becomes "sunset.jpg". Folder
@@ -1861,7 +1891,8 @@ namespace was.pspf.photos
 			if(fileD != null)
 			{
 				ArrayList pix				= new ArrayList((Array)fileD);
-				if(item == null)
+				// A drop on a photo goes into the selected folder, as a drop on empty space does.
+				if(item == null || !Directory.Exists((string)item.Tag))
 				{
 					copyPhotoToPSP(ref pix, (string)treeViewPhotos.SelectedNode.Tag);
 				}
@@ -1917,6 +1948,12 @@ namespace was.pspf.photos
 			int WhichIndex					= client.X;
             int WhichLine					= this.treeViewPhotos.PointToClient(new Point(e.Y, e.Y)).Y;
 
+			// Without a device the tree is empty and there is no folder to drop into.
+			if(treeViewPhotos.Nodes.Count == 0)
+			{
+				return;
+			}
+
 			// Clear any previously tried files which are being deleted...
 			_pathsToDelete.Clear();
 
@@ -1925,8 +1962,7 @@ namespace was.pspf.photos
 			// default to the top level node if no node selected...
 			if(node == null)
 			{
-				// Drops outside any node go to the root photo folder. This assumes the tree is
-				// populated.
+				// Drops outside any node go to the root photo folder.
 				node = treeViewPhotos.Nodes[0];
 			}
 
@@ -2065,13 +2101,27 @@ namespace was.pspf.photos
 				return;
 			}
 			// The bitmap is cloned and the stream closed before the image is handed to
-			// Wallpaper.Set.
-			FileStream fs = new FileStream(file, FileMode.Open);
-			Bitmap instance = new Bitmap(fs, false);
-			Image im			= (Bitmap)instance.Clone();
-			instance.Dispose();
-			instance = null;
-			fs.Close();
+			// Wallpaper.Set; a file that cannot be read as an image sets nothing.
+			FileStream fs = null;
+			Image im;
+			try
+			{
+				fs = new FileStream(file, FileMode.Open);
+				Bitmap instance = new Bitmap(fs, false);
+				im			= (Bitmap)instance.Clone();
+				instance.Dispose();
+				instance = null;
+				fs.Close();
+			}
+			catch(Exception )
+			{
+				if(fs != null)
+				{
+					fs.Close();
+				}
+				this.Cursor = Cursors.Default;
+				return;
+			}
 			Wallpaper.Set(ref im, Wallpaper.Style.Stretched);
 
 			this.Cursor = Cursors.Default;
@@ -2088,8 +2138,8 @@ namespace was.pspf.photos
 		}
 
 		/// <summary>
-		/// The root offers Add and Create Folder, and child folders offer only Delete. This relies
-		/// on TopNode being the root node.
+		/// The root offers Add and Create Folder, and child folders offer only Delete. The root is
+		/// the first node, whichever node is scrolled to the top.
 		/// </summary>
 		private void contextMenuStripTreeView_Opening(object sender, System.ComponentModel.CancelEventArgs e)
 		{
@@ -2098,7 +2148,7 @@ namespace was.pspf.photos
 			this.deleteToolStripMenuItemTreeView.Enabled			= false;
 			if(this.treeViewPhotos.SelectedNode != null)
 			{
-				if(treeViewPhotos.SelectedNode != this.treeViewPhotos.TopNode)
+				if(treeViewPhotos.SelectedNode != this.treeViewPhotos.Nodes[0])
 				{
 					this.deleteToolStripMenuItemTreeView.Enabled		= true;
 				}
@@ -2137,7 +2187,7 @@ namespace was.pspf.photos
 		{
 			// The root photo folder can never be deleted from here. Subfolders are removed
 			// recursively, and errors are ignored.
-			if(this.treeViewPhotos.SelectedNode == null || this.treeViewPhotos.SelectedNode == this.treeViewPhotos.TopNode)
+			if(this.treeViewPhotos.SelectedNode == null || this.treeViewPhotos.SelectedNode == this.treeViewPhotos.Nodes[0])
 			{
 				return;
 			}
@@ -2151,7 +2201,7 @@ namespace was.pspf.photos
 				catch(Exception)
 				{}
 			}
-			this.populatePhotoTree(this.treeViewPhotos.TopNode.IsExpanded, this.treeViewPhotos.TopNode.Text);
+			this.populatePhotoTree(this.treeViewPhotos.Nodes[0].IsExpanded, this.treeViewPhotos.Nodes[0].Text);
 		}
 	}
 }

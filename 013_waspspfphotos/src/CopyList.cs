@@ -52,8 +52,10 @@ namespace was.pspf.photos
 
 		public sCopyLists GetNextList()
 		{
-			// Throws when the queue is empty, so check AllListsCopied first.
+			// Throws when the queue is empty, so check AllListsCopied first. Tracks are counted
+			// again from 1 in each list.
 			_currentCopyList = (sCopyLists)_copyLists.Dequeue();
+			_currentTrack = 1;
 			return _currentCopyList;
 		}
 
@@ -71,8 +73,6 @@ namespace was.pspf.photos
 		public void InformTrackCopied(bool success)
 		{
 			_currentCopyList.markProcessed(_currentTrack, success);
-			// The counter is never reset between lists, so a second list is marked from where the
-			// first one stopped.
 			_currentTrack ++;
 		}
 

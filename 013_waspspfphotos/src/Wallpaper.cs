@@ -61,6 +61,7 @@ namespace was.pspf.photos
 				StreamWriter s = new StreamWriter(tempPath);
 				bitmap.Save(s.BaseStream, ImageFormat.Bmp);
 				s.Close();
+				bitmap.Dispose();
 
 				// Style.None changes no registry value, so the wallpaper keeps whatever style was
 				// set before.
@@ -84,6 +85,7 @@ namespace was.pspf.photos
 					key.SetValue(@"WallpaperStyle", 1.ToString());
 					key.SetValue(@"TileWallpaper", 1.ToString());
 				}
+				key.Close();
 
 				// The registry style is written before this call so that the refresh it triggers
 				// picks up the new style; the return value is not checked, so a refusal still

@@ -28,7 +28,8 @@ namespace was.qtwrapper
         {
             int volume = 0;
 
-            if(_qtinstalled)
+            // With no movie loaded the volume reads as 0.
+            if(_qtinstalled && axQTActiveXPlugin1.Movie != null)
             {
                 // Scales the control's fractional volume to the 0..256 range used by setVolume,
                 // e.g. 0.5 becomes 128. Convert.ToInt16 rounds to the nearest value and throws
@@ -106,7 +107,8 @@ namespace was.qtwrapper
                 try
                 {
                     // The position is changed only while the movie is stopped. Playback then
-                    // restarts at normal rate (1.0) even if the movie was paused before.
+                    // restarts at normal rate (1.0) even if the movie was paused before, and the
+                    // state says it is playing.
                     axQTActiveXPlugin1.Movie.Stop();
                     
                     // set new time
@@ -114,6 +116,8 @@ namespace was.qtwrapper
 
                     // play again
                     axQTActiveXPlugin1.Movie.Play(1.0);
+                    _playing = true;
+                    _paused = false;
                 }
                 catch( Exception e )
                 {
@@ -430,9 +434,9 @@ namespace was.qtwrapper
         {
             if( !_qtinstalled ) { return; }
 
-            // Stop does nothing while paused, because _playing is false. A paused movie keeps its
-            // URL and its saved pause position.
-            if( !_playing ) { return; } // logic for toggling to prevent stopping twice.
+            // A paused movie is stopped too; only a movie that is neither playing nor paused is left
+            // as it is.
+            if( !_playing && !_paused ) { return; } // logic for toggling to prevent stopping twice.
 
             // WORKAROUND FOR CRASH
             if( axQTActiveXPlugin1.Movie != null )
