@@ -1,9 +1,10 @@
 // Stand-in for iTunes' automation library (iTunesLib), which cannot be had here: only the members
 // that iTunesWrapper calls. The library is the media files in one folder of this machine, named by
 // the environment variable PSPF_ITUNES_LIBRARY (default ~/Music/iTunes): <Artist>/<Album>/<file>,
-// each file a track named after it; each .m3u file there is a user playlist of the same name,
-// listing files relative to the folder or absolute. Without the folder the application object
-// cannot be created, as when iTunes is not installed.
+// each file a track named after it, of the kind its extension gives (.m4p is protected AAC audio);
+// each .m3u file there is a user playlist of the same name, listing files relative to the folder
+// or absolute. Without the folder the application object cannot be created, as when iTunes is not
+// installed.
 using System;
 using System.Collections;
 using System.IO;
@@ -37,6 +38,7 @@ namespace iTunesLib
 		int Index { get; }
 		int Rating { get; }
 		DateTime PlayedDate { get; }
+		string KindAsString { get; }
 	}
 
 	public interface IITFileOrCDTrack : IITTrack
@@ -115,11 +117,19 @@ namespace iTunesLib
 		public int Rating { get { return 0; } }
 		public DateTime PlayedDate { get { return DateTime.MinValue; } }
 		public string Location { get; set; }
+		public string KindAsString
+		{
+			get
+			{
+				string ext = Path.GetExtension(Location).ToLowerInvariant();
+				return ext == ".m4p" ? "Protected AAC audio file" : ext.TrimStart('.').ToUpperInvariant() + " file";
+			}
+		}
 	}
 
 	public class iTunesAppClass
 	{
-		private static readonly string[] MediaTypes = { ".mp3", ".m4a", ".aac", ".wav", ".ogg", ".wma", ".m4v", ".mp4", ".mov", ".avi", ".mpg", ".mpeg" };
+		private static readonly string[] MediaTypes = { ".mp3", ".m4a", ".m4p", ".aac", ".wav", ".ogg", ".wma", ".m4v", ".mp4", ".mov", ".avi", ".mpg", ".mpeg" };
 
 		public event _IiTunesEvents_OnCOMCallsDisabledEventEventHandler OnCOMCallsDisabledEvent;
 		public event _IiTunesEvents_OnCOMCallsEnabledEventEventHandler OnCOMCallsEnabledEvent;

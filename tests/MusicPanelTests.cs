@@ -360,6 +360,9 @@ namespace PSPFeeder.Tests
 			Assert.Equal(2, it.getPlaylistContent("Road").Count);
 			Assert.Null(it.getPlaylistContent("Nowhere"));
 			Assert.Equal(0, it.getAlbumSelectionSummary("Nowhere").NumberOfTracks);
+
+			Write(Path.Combine(_library, "Queen", "Jazz", "Bicycle Race.m4p"), new byte[4]);
+			Assert.True(((was.pspf.video.s_mhltData)new iTunesWrapper().getContentByAlbum("Jazz").Peek()).trackProtection);
 		}
 	}
 }

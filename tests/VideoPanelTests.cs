@@ -96,6 +96,13 @@ namespace PSPFeeder.Tests
 			Assert.Contains(List.Items.Cast<ListViewItem>(), i => i.Text == "Beach Day");
 			_video.closedown();
 			Assert.True(File.Exists(mp4));
+
+			string lower = Path.Combine(Make(), "clip.mp4");
+			File.Copy(mp4, lower);
+			CFMOGWrap thumbnail = new CFMOGWrap();
+			thumbnail.source = thumbnail.destination = lower;
+			Assert.Equal(Path.Combine(Path.GetDirectoryName(lower), "clip.THM"), thumbnail.getThumbnail());
+			Assert.Equal(new FileInfo(mp4).Length, new FileInfo(lower).Length);
 		}
 
 		[Fact]

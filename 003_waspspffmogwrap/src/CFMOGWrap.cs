@@ -126,9 +126,10 @@ namespace was.pspf.fmogwrap
 		{
 			try
 			{
+				// Set before the kill, so the conversion thread sees the cancel when ffmpeg ends.
+				_userCancel = true;
 				if (_process != null && !_process.HasExited)
 					_process.Kill();
-				_userCancel = true;
 				if (_process != null)
 					_process.WaitForExit(2000);
 
@@ -179,6 +180,9 @@ namespace was.pspf.fmogwrap
 					" -r 30000/1001 -title \"" + escapeArg(_title) + "\" -f psp \"" + escapeArg(_destination) + "\"";
 
 			_ffmpegErrorTrapped = false;
+			// The last run's process has ended, so its handle is released first.
+			if (_process != null)
+				_process.Close();
 			_process = new Process();
 			_process.StartInfo.WorkingDirectory = cnvDir;
 			_process.StartInfo.ErrorDialog = false;
@@ -199,9 +203,8 @@ namespace was.pspf.fmogwrap
 			{
 				Console.WriteLine(ex.ToString());
 
-				// On a start or wait failure the handler is raised here with exception set, and
-				// then again below with exception false, so subscribers see two exit events for
-				// one failure.
+				// On a start or wait failure the handler is raised here, with exception set, and
+				// only here.
 				if (OnTranscodeProcessExited != null)
 				{
 					TranscodeExitHandlerArguments args = new TranscodeExitHandlerArguments();
@@ -217,13 +220,15 @@ namespace was.pspf.fmogwrap
 
 				try
 				{
-					_process.Close();
 					_process.WaitForExit(2000);
+					_process.Close();
 					if (File.Exists(_destination))
 						File.Delete(_destination);
 				}
 				catch (Exception)
 				{ }
+				setConversionIndicationNotRunning();
+				return;
 			}
 
 			setConversionIndicationNotRunning();
@@ -251,14 +256,16 @@ namespace was.pspf.fmogwrap
 			if (cnvDir.IndexOf(Path.DirectorySeparatorChar) >= 0)
 				cnvDir = cnvDir.Substring(0, cnvDir.LastIndexOf(Path.DirectorySeparatorChar));
 
-			// Replace is case-sensitive, so a destination ending in lowercase ".mp4" gives
-			// outputFile equal to _destination, and the existing file there is deleted below.
-			string outputFile = _destination.Replace("MP4", "THM");
+			// The thumbnail takes the video's name with a .THM extension, whatever the case of
+			// the video's own extension.
+			string outputFile = Path.ChangeExtension(_destination, "THM");
 
 			string parms = " -i \"" + escapeArg(_source) + "\" -t 0.001 -ss 1 -vframes 1 -f mjpeg -s 80x60 \"" + escapeArg(outputFile) + "\"";
 
 			// Reuses _process, so calling this while a conversion runs replaces the handle that
-			// stop() and the timer use.
+			// stop() and the timer use. An ended run's handle is released first.
+			if (_process != null && !_conversionRunning)
+				_process.Close();
 			_process = new Process();
 			_process.StartInfo.FileName = Path.Combine(cnvDir, "ffmpeg", "ffmpeg.exe");
 			_process.StartInfo.Arguments = parms;

@@ -73,7 +73,9 @@ namespace was.customcontrols
     {
       set { _barColor = value;
                // Each assignment loads the bar image from an embedded resource whose name is
-               // relative to this type's namespace.
+               // relative to this type's namespace; the image it replaces is released.
+               if (_barColor == BarColor.Blue || _barColor == BarColor.Green)
+                   _progressGraphic.Dispose();
                if (_barColor == BarColor.Blue)
                    _progressGraphic = new System.Drawing.Bitmap(typeof(CmovableProgressbar), "barprogress.png");              
                else if (_barColor == BarColor.Green) 
@@ -145,6 +147,7 @@ namespace was.customcontrols
         {
           components.Dispose();
         }
+        _progressGraphic.Dispose();
       }
       base.Dispose( disposing );
     }
@@ -197,6 +200,7 @@ namespace was.customcontrols
               }               
           }
 
+        f.Dispose();
         f = new Font(Font.FontFamily,7,FontStyle.Regular);
         format.Alignment = StringAlignment.Far;
 
@@ -232,6 +236,8 @@ namespace was.customcontrols
           0,
           Width / 2, 
           Height-1),format);
+        f.Dispose();
+        format.Dispose();
         }
     }
     #endregion
@@ -309,8 +315,8 @@ namespace was.customcontrols
         SetSliderLocation(Width);
 			}
 			// Converts pixels back to units and truncates. For example, centre 92 with step 2
-			// gives position 46.
-			_currentPos = (int)(GetSliderLocation() / _stepSize);
+			// gives position 46. Without a maximum there is no step, and the position stays 0.
+			_currentPos = _stepSize > 0 ? (int)(GetSliderLocation() / _stepSize) : 0;
 			Refresh();
 		}
     }
@@ -330,8 +336,10 @@ namespace was.customcontrols
 
     private void CmovableProgressbar_Resize(object sender, System.EventArgs e)
   	{
-      // Recomputes pixels per unit so the handle keeps the same position value at the new width.
-      _stepSize = ((float)Width / (float)_maxPos);
+      // Recomputes pixels per unit so the handle keeps the same position value at the new width;
+      // without a maximum the step is left as it is.
+      if (_maxPos - _minPos > 0)
+        _stepSize = ((float)Width / (float)_maxPos);
       SetSliderLocation((int)(_stepSize * _currentPos));  
   		Refresh();
   	}

@@ -17,19 +17,26 @@ namespace was.pspf
 
                 foreach (DriveInfo d in dInfo)
                 {
-                    drv = d.Name;
-                    if (drv.ToLower() == "a:\\" || drv.ToLower() == "b:\\")
-                        continue;
-
-                    if (d.IsReady)
+                    // A drive that cannot be read is passed over, and the search goes on.
+                    try
                     {
-                        string driveLetter = d.VolumeLabel;
+                        drv = d.Name;
+                        if (drv.ToLower() == "a:\\" || drv.ToLower() == "b:\\")
+                            continue;
 
-                        if ((d.DriveType == DriveType.Removable) &&
-                            isPSP(drv))
+                        if (d.IsReady)
                         {
-                            return drv;
+                            string driveLetter = d.VolumeLabel;
+
+                            if ((d.DriveType == DriveType.Removable) &&
+                                isPSP(drv))
+                            {
+                                return drv;
+                            }
                         }
+                    }
+                    catch (Exception)
+                    {
                     }
                 }
             }

@@ -1080,17 +1080,19 @@ namespace was.pspf {
 
 		private void showNoPSPFoundWindow()
 		{
-			// A visible window is reused. A new one is made only when none exists or the old one
-			// is hidden.
+			// A visible window is reused. A new one is made, and listened to once, only when none
+			// exists or the old one is hidden.
 			if(_noPSPConnectedWindow == null || !_noPSPConnectedWindow.Visible)
+			{
 				_noPSPConnectedWindow = new CNoPSPFound();
+				_noPSPConnectedWindow.OnManualDriveLetterSpecified +=new ManualDriveLetterSelectionDelegate(_noPSPConnectedWindow_OnManualDriveLetterSpecified);
+			}
 			if(_noPSPConnectedWindow.Visible) _noPSPConnectedWindow.BringToFront();
 			_noPSPConnectedWindow.StartPosition = FormStartPosition.Manual;
 			// Centres over the main form. For example, Top 100 with height 560 and a window height
 			// 200 gives Top 100+280-100 = 280.
 			_noPSPConnectedWindow.Top = this.Top + (this.Height /2) - (_noPSPConnectedWindow.Height /2);
 			_noPSPConnectedWindow.Left = this.Left + (this.Width /2) - (_noPSPConnectedWindow.Width /2);
-			_noPSPConnectedWindow.OnManualDriveLetterSpecified +=new ManualDriveLetterSelectionDelegate(_noPSPConnectedWindow_OnManualDriveLetterSpecified);
 			_noPSPConnectedWindow.Show();
 		}
 

@@ -19,6 +19,7 @@ namespace was.pspf.pspfhi
             string html_url = @"http://updates.example/public/20060925-018/screenshots/currentversion.txt";
             StringBuilder sb = new StringBuilder();
             byte[] buffer= new byte[8192];
+            HttpWebResponse httpWebResponse = null;
 
             try
             {
@@ -26,7 +27,7 @@ namespace was.pspf.pspfhi
                 HttpWebRequest httpWebRequest = (HttpWebRequest)WebRequest.Create(html_url);
 
                 // Get an HttpWebResponse.
-                HttpWebResponse httpWebResponse = (HttpWebResponse)httpWebRequest.GetResponse();
+                httpWebResponse = (HttpWebResponse)httpWebRequest.GetResponse();
 
                 // Get the response stream.
                 Stream receiveStream = httpWebResponse.GetResponseStream();
@@ -55,6 +56,12 @@ namespace was.pspf.pspfhi
                 // Any failure, including an HTTP error status raised by GetResponse, yields null
                 // and drops any text already read.
                 return (string)null;
+            }
+            finally
+            {
+                // Closing the response also closes its stream and frees the connection.
+                if(httpWebResponse!=null)
+                    httpWebResponse.Close();
             }
 
             // The text is returned untrimmed. An empty body gives "", not null.

@@ -27,8 +27,8 @@ namespace was.pspf.video
             // recorded drive letter.
             if (findDVD() && findVOBFiles())
             {
-                // The caller gets this instance's details object itself, so later calls on the
-                // same instance add to what the caller holds.
+                // The caller gets this instance's details object itself, so a later call on the
+                // same instance refills what the caller holds.
                 detail = _details;
                 return DVDFindStatusCode.DVD_FOUND;
             }
@@ -88,6 +88,8 @@ namespace was.pspf.video
             {
                 string drv = _details.DriveLetter + "VIDEO_TS";
                 string[] V = Directory.GetFiles(drv, "*.VOB");
+                // Each scan starts a fresh queue, so a second call lists each file once.
+                _details.VOBEntries = new Queue();
                 foreach (string v in V)
                 {
                     // Only title set files are queued, so files without VTS in the path are left

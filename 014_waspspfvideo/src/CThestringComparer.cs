@@ -11,13 +11,13 @@ namespace was.pspf.video
 		#region IComparer Members
 		/// <summary>
 		/// Puts "The " before any name lacking it, so "Beatles" and "The Beatles" sort together,
-		/// then compares ignoring case.
+		/// then compares ignoring case. A missing name counts as empty, so it sorts first.
 		/// </summary>
 		int IComparer.Compare(object x, object y)
 		{	try
 			{
-				string s1=(string) x;
-				string s2=(string) y;
+				string s1=(string) x ?? "";
+				string s2=(string) y ?? "";
 				if(!s1.StartsWith("the ")&&!s1.StartsWith("The "))
 				{	s1="The "+s1;
 				}

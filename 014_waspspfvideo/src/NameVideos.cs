@@ -146,10 +146,11 @@ namespace was.pspf.video
 			if(File.Exists(_pspMovieNameDataPath))
 			{	File.Delete(_pspMovieNameDataPath);
 			}
-			Stream stream = File.Open(_pspMovieNameDataPath, FileMode.Create);
-			BinaryFormatter bFormatter = new BinaryFormatter();
-			bFormatter.Serialize(stream, _movieTable);
-			stream.Close();
+			// The stream is closed even when the write fails.
+			using(Stream stream = File.Open(_pspMovieNameDataPath, FileMode.Create))
+			{	BinaryFormatter bFormatter = new BinaryFormatter();
+				bFormatter.Serialize(stream, _movieTable);
+			}
 		}
 		public void readXREF()
 		{	if(_pspMovieNameDataPath==null)
@@ -158,17 +159,17 @@ namespace was.pspf.video
 			}
 			
 			// Cleared before the load, so a missing or unreadable file leaves an empty list; all
-			// read errors are swallowed.
+			// read errors are swallowed, and the file is closed whatever happens.
 			_movieTable.Clear();
 			try
 			{	if(!File.Exists(_pspMovieNameDataPath))
 				{	return;
 				}
-				Stream stream =File.Open(_pspMovieNameDataPath, FileMode.Open,FileAccess.Read,FileShare.Read);
-				BinaryFormatter bFormatter = new BinaryFormatter();
-				bFormatter.Binder=new CVideoNameBinder();
-				_movieTable=(ArrayList)bFormatter.Deserialize(stream);
-				stream.Close();
+				using(Stream stream =File.Open(_pspMovieNameDataPath, FileMode.Open,FileAccess.Read,FileShare.Read))
+				{	BinaryFormatter bFormatter = new BinaryFormatter();
+					bFormatter.Binder=new CVideoNameBinder();
+					_movieTable=(ArrayList)bFormatter.Deserialize(stream);
+				}
 			}
 			catch(Exception)
 			{

@@ -323,8 +323,8 @@ namespace was.pspf.video
 			ls_mhlt.grouping=itTrack.Grouping;
 			ls_mhlt.databaseID= (ulong)itTrack.Index;
 			ls_mhlt.rating=(uint)itTrack.Rating;	
-			// kind is never assigned in this method, so this test is always false here and
-			// trackProtection stays false.
+			// The kind names protected tracks, e.g. "Protected AAC audio file".
+			ls_mhlt.kind=itTrack.KindAsString;
 			if(ls_mhlt.kind!=null && ls_mhlt.kind.ToLower().IndexOf("protected")>=0)
 			{
 				ls_mhlt.trackProtection=true;

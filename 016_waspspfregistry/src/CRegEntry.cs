@@ -20,6 +20,8 @@ namespace was.pspf.registry
             _regPermission = new
                 RegistryPermission(RegistryPermissionAccess.AllAccess, @"HKEY_CURRENT_USER\Software");
             RegistryKey regKey_root = Registry.CurrentUser.OpenSubKey("Software", true);
+            // Each key that is stepped past is closed once its subkey is open.
+            RegistryKey regKey_parent = regKey_root;
 
             ArrayList names = new ArrayList(regKey_root.GetSubKeyNames());
             try
@@ -41,6 +43,9 @@ namespace was.pspf.registry
                 regKey_root = Registry.CurrentUser.OpenSubKey("Software", true);
                 return regKey_root;
             }
+
+            regKey_parent.Close();
+            regKey_parent = regKey_root;
 
             _regPermission2 = new
                 RegistryPermission(RegistryPermissionAccess.AllAccess, @"HKEY_CURRENT_USER\Software\BraroMex");
@@ -65,6 +70,7 @@ namespace was.pspf.registry
                 regKey_root = Registry.CurrentUser.OpenSubKey("Software", true);
                 return regKey_root;
             }
+            regKey_parent.Close();
             return regKey_root;
         }
 
@@ -75,14 +81,17 @@ namespace was.pspf.registry
             string[] valuenames = regKey_root.GetValueNames();
             foreach (string valuename in valuenames)
             {
-                // A value that exists but holds null still returns null, the same as an absent
-                // name.
-                if (valuename == keyname)
+                // Names match ignoring case, as in the registry. A value that exists but holds null
+                // still returns null, the same as an absent name. The key is closed either way.
+                if (string.Compare(valuename, keyname, true) == 0)
                 {
-                    return (regKey_root.GetValue(keyname));
+                    object value = regKey_root.GetValue(valuename);
+                    regKey_root.Close();
+                    return value;
                 }
             }
 
+            regKey_root.Close();
 			return null;
 		}
 
