@@ -4,7 +4,7 @@ using System.IO;
 using System.Linq;
 using System.Windows.Forms;
 using was.customcontrols;
-using was.pspf.fmogwrap;
+using was.pspf.ffmpegwrap;
 using was.pspf.registry;
 using was.pspf.video;
 using Xunit;
@@ -99,7 +99,7 @@ namespace PSPFeeder.Tests
 
 			string lower = Path.Combine(Make(), "clip.mp4");
 			File.Copy(mp4, lower);
-			CFMOGWrap thumbnail = new CFMOGWrap();
+			CFFMPEGWrap thumbnail = new CFFMPEGWrap();
 			thumbnail.source = thumbnail.destination = lower;
 			Assert.Equal(Path.Combine(Path.GetDirectoryName(lower), "clip.THM"), thumbnail.getThumbnail());
 			Assert.Equal(new FileInfo(mp4).Length, new FileInfo(lower).Length);

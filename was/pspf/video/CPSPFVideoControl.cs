@@ -5,7 +5,7 @@ using System.IO;
 using System.Windows.Forms;
 using was.customcontrols;
 using was.mediarouter;
-using was.pspf.fmogwrap;
+using was.pspf.ffmpegwrap;
 using was.pspf.registry;
 using was.qtwrapper;
 using was.utilities;
@@ -14,7 +14,7 @@ namespace was.pspf.video
 {
 	/// <summary>
 	/// Lists, adds, plays, renames and deletes the videos on the PSP. Each added video is transcoded
-	/// by CFMOGWrap into MP_ROOT\100MNV01 under an unused M4V name, one after another, with its
+	/// by CFFMPEGWrap into MP_ROOT\100MNV01 under an unused M4V name, one after another, with its
 	/// thumbnail beside it and its title kept by CVideoNaming.
 	/// </summary>
 	public class CPSPFVideoControl : System.Windows.Forms.UserControl
@@ -27,7 +27,7 @@ namespace was.pspf.video
 		private string _pspPath;
 		private string _videoRoot;
 		private CVideoNaming _naming = new CVideoNaming();
-		private CFMOGWrap _converter;
+		private CFFMPEGWrap _converter;
 		/// <summary>
 		/// Pending conversions: string[] {source, title}.
 		/// </summary>
@@ -200,7 +200,7 @@ namespace was.pspf.video
 			progressBarConvert.Maximum = _convertTotal;
 			progressBarConvert.Value = _convertNumber;
 			buttonCancel.Visible = progressBarConvert.Visible = true;
-			_converter = new CFMOGWrap();
+			_converter = new CFFMPEGWrap();
 			_converter.source = next[0];
 			_converter.destination = unusedName();
 			_converter.Title = _convertTitle = next[1];
@@ -221,7 +221,7 @@ namespace was.pspf.video
 		/// </summary>
 		private void converter_OnTranscodeProcessExited(object sender, TranscodeExitHandlerArguments e)
 		{
-			CFMOGWrap converter = (CFMOGWrap)sender;
+			CFFMPEGWrap converter = (CFFMPEGWrap)sender;
 			bool ok = !e.cancelled && !e.exception && File.Exists(converter.destination) && new FileInfo(converter.destination).Length > 0;
 			if(ok)
 				converter.getThumbnail();
@@ -234,9 +234,9 @@ namespace was.pspf.video
 			catch(Exception) { }
 		}
 
-		private delegate void ConversionDone(CFMOGWrap converter, bool ok, bool cancelled);
+		private delegate void ConversionDone(CFFMPEGWrap converter, bool ok, bool cancelled);
 
-		private void conversionDone(CFMOGWrap converter, bool ok, bool cancelled)
+		private void conversionDone(CFFMPEGWrap converter, bool ok, bool cancelled)
 		{
 			if(converter != _converter) return;
 			if(ok)

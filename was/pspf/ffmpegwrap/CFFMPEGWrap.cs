@@ -4,7 +4,7 @@ using System.Threading;
 using System.Reflection;
 using System.IO;
 
-namespace was.pspf.fmogwrap
+namespace was.pspf.ffmpegwrap
 {
 	public enum EVideoFormat { H264 = 1, MPEG4 = 2 };
 	public enum EVideoRatio { ASPECT_320X240 = 1, ASPECT_368X192 = 2 };
@@ -16,7 +16,7 @@ namespace was.pspf.fmogwrap
 		public bool ffmpegErrorTrapped;
 	};
 	public delegate void TranscodeExitedHandler(object sender, TranscodeExitHandlerArguments e);
-	public class CFMOGWrap
+	public class CFFMPEGWrap
 	{
 		public event TranscodeExitedHandler OnTranscodeProcessExited;
 		public string _source;
@@ -90,7 +90,7 @@ namespace was.pspf.fmogwrap
 			}
 		}
 
-		public CFMOGWrap()
+		public CFFMPEGWrap()
 		{
 			_conversionCheckTimer = new System.Timers.Timer(200);
 			_conversionCheckTimer.Elapsed += new System.Timers.ElapsedEventHandler(_conversionCheckTimer_Elapsed);
