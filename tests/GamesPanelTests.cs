@@ -254,7 +254,7 @@ namespace PSPFeeder.Tests
 		[Fact]
 		public void StartPageIsTheLocalHelpWhenOffline()
 		{
-			pspfshi hi = new pspfshi();
+			PSPFHiControl hi = new PSPFHiControl();
 			hi.initializeHiControl("3.06");
 			string url = Get<string>(hi, "_url");
 			Assert.EndsWith(Path.Combine("help", "nc", "english", "index.html"), url);

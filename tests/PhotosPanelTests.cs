@@ -127,14 +127,14 @@ namespace PSPFeeder.Tests
 			Drop(_photos, "listViewPhotos_DragDrop", List, new[] { Picture(Path.Combine(Make(), "onphoto.jpg")) }, hill.Bounds);
 			Assert.True(WaitFor(() => File.Exists(Path.Combine(Album("Trip"), "onphoto.jpg"))));
 
-			WaitFor(() => { Click(_photos, "timerRefesh_Tick"); return List.Items.Count == 4; });
+			WaitFor(() => { Click(_photos, "timerRefresh_Tick"); return List.Items.Count == 4; });
 			SelectAlbum("Trip");
 			ListViewItem beach = List.Items.Cast<ListViewItem>().First(i => i.Text == "beach");
 			TreeNode other = Tree.Nodes[0].Nodes.Cast<TreeNode>().First(n => n.Text == "Other");
 			Drop(_photos, "treeViewPhotos_DragDrop", Tree, beach, other.Bounds);
 			Assert.True(WaitFor(() => File.Exists(Path.Combine(Album("Other"), "beach.jpg")) && !File.Exists(Path.Combine(Album("Trip"), "beach.jpg"))));
 
-			WaitFor(() => { Click(_photos, "timerRefesh_Tick"); return List.Items.Count == 3; });
+			WaitFor(() => { Click(_photos, "timerRefresh_Tick"); return List.Items.Count == 3; });
 			SelectAlbum("Trip");
 			hill = List.Items.Cast<ListViewItem>().First(i => i.Text == "hill");
 			TreeNode trip = Tree.Nodes[0].Nodes.Cast<TreeNode>().First(n => n.Text == "Trip");

@@ -5,11 +5,11 @@ using System.Windows.Forms;
 namespace was.pspf
 {
 	/// <summary>
-	/// Asks for the name of a new folder; OK leaves it in newFodlerName.
+	/// Asks for the name of a new folder; OK leaves it in newFolderName.
 	/// </summary>
 	public class AddDirectory : System.Windows.Forms.Form
 	{
-		public string newFodlerName;
+		public string newFolderName;
 		private System.Windows.Forms.Label labelName;
 		private System.Windows.Forms.TextBox textBoxName;
 		private System.Windows.Forms.Button buttonOK;
@@ -22,7 +22,7 @@ namespace was.pspf
 
 		private void buttonOK_Click(object sender, System.EventArgs e)
 		{
-			newFodlerName = textBoxName.Text.Trim();
+			newFolderName = textBoxName.Text.Trim();
 		}
 
 		private void InitializeComponent()

@@ -26,7 +26,7 @@ namespace was.pspf
 
                         if (d.IsReady)
                         {
-                            string driveLetter = d.VolumeLabel;
+                            string volumeLabel = d.VolumeLabel;
 
                             if ((d.DriveType == DriveType.Removable) &&
                                 isPSP(drv))

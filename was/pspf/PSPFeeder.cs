@@ -76,7 +76,7 @@ namespace was.pspf {
 		private was.pspf.internet.PSPFInternetControl cpspfInternetControl1;
 		private was.pspf.addressbook.PSPFAddressBook cpspfAddressBook1;
 		private was.diskspacemonitor.CDiskSpaceMonitor cDiskSpaceMonitor2;
-		private was.pspf.pspfhi.pspfshi cpspfshi1;
+		private was.pspf.pspfhi.PSPFHiControl cpspfHiControl1;
 		private System.Windows.Forms.Label labelHelp;
 		private System.Windows.Forms.Label labelContacts;
 		private System.Windows.Forms.Label labelInternet;
@@ -202,8 +202,8 @@ namespace was.pspf {
 			// get version example 3.6.0.12 = 3.06
 			string version = Assembly.GetExecutingAssembly().GetName().Version.Major.ToString() +
 				"." + string.Format("{0:00}", Assembly.GetExecutingAssembly().GetName().Version.Minor);
-			cpspfshi1.initializeHiControl(version);
-			cpspfshi1.BringToFront();
+			cpspfHiControl1.initializeHiControl(version);
+			cpspfHiControl1.BringToFront();
 		}
 
 		/// <summary>
@@ -251,7 +251,7 @@ namespace was.pspf {
 			this.pictureBoxMusic = new System.Windows.Forms.PictureBox();
 			this.pictureBoxPhotos = new System.Windows.Forms.PictureBox();
 			this.panelMainGUI = new System.Windows.Forms.Panel();
-			this.cpspfshi1 = new was.pspf.pspfhi.pspfshi();
+			this.cpspfHiControl1 = new was.pspf.pspfhi.PSPFHiControl();
 			this.cpspfInternetControl1 = new was.pspf.internet.PSPFInternetControl();
 			this.cpspfGamesControl1 = new was.pspf.games.PSPFGamesControl();
 			this.cpspfVideoControl1 = new was.pspf.video.CPSPFVideoControl();
@@ -324,9 +324,9 @@ namespace was.pspf {
 			this.pictureBoxResize.Size = new System.Drawing.Size(16, 21);
 			this.pictureBoxResize.TabIndex = 1;
 			this.pictureBoxResize.TabStop = false;
-			this.pictureBoxResize.MouseDown += new System.Windows.Forms.MouseEventHandler(this.pictureBox1_MouseDown);
-			this.pictureBoxResize.MouseMove += new System.Windows.Forms.MouseEventHandler(this.pictureBox1_MouseMove);
-			this.pictureBoxResize.MouseUp += new System.Windows.Forms.MouseEventHandler(this.pictureBox1_MouseUp);
+			this.pictureBoxResize.MouseDown += new System.Windows.Forms.MouseEventHandler(this.pictureBoxResize_MouseDown);
+			this.pictureBoxResize.MouseMove += new System.Windows.Forms.MouseEventHandler(this.pictureBoxResize_MouseMove);
+			this.pictureBoxResize.MouseUp += new System.Windows.Forms.MouseEventHandler(this.pictureBoxResize_MouseUp);
 			// 
 			// labelStatus
 			// 
@@ -594,7 +594,7 @@ namespace was.pspf {
 			// panelMainGUI
 			// 
 			this.panelMainGUI.BorderStyle = System.Windows.Forms.BorderStyle.FixedSingle;
-			this.panelMainGUI.Controls.Add(this.cpspfshi1);
+			this.panelMainGUI.Controls.Add(this.cpspfHiControl1);
 			this.panelMainGUI.Controls.Add(this.cpspfInternetControl1);
 			this.panelMainGUI.Controls.Add(this.cpspfGamesControl1);
 			this.panelMainGUI.Controls.Add(this.cpspfVideoControl1);
@@ -608,13 +608,13 @@ namespace was.pspf {
 			this.panelMainGUI.Size = new System.Drawing.Size(830, 518);
 			this.panelMainGUI.TabIndex = 10;
 			// 
-			// cpspfshi1
+			// cpspfHiControl1
 			// 
-			this.cpspfshi1.Dock = System.Windows.Forms.DockStyle.Fill;
-			this.cpspfshi1.Location = new System.Drawing.Point(0, 72);
-			this.cpspfshi1.Name = "cpspfshi1";
-			this.cpspfshi1.Size = new System.Drawing.Size(828, 444);
-			this.cpspfshi1.TabIndex = 11;
+			this.cpspfHiControl1.Dock = System.Windows.Forms.DockStyle.Fill;
+			this.cpspfHiControl1.Location = new System.Drawing.Point(0, 72);
+			this.cpspfHiControl1.Name = "cpspfHiControl1";
+			this.cpspfHiControl1.Size = new System.Drawing.Size(828, 444);
+			this.cpspfHiControl1.TabIndex = 11;
 			// 
 			// cpspfInternetControl1
 			// 
@@ -748,7 +748,7 @@ namespace was.pspf {
 			this.StartPosition = System.Windows.Forms.FormStartPosition.CenterScreen;
 			this.Text = "PSP Feeder";
 			this.Closing += new System.ComponentModel.CancelEventHandler(this.PSPFeeder_Closing);
-			this.Load += new System.EventHandler(this.Form1_Load);
+			this.Load += new System.EventHandler(this.PSPFeeder_Load);
 			this.panelStatusBar.ResumeLayout(false);
 			((System.ComponentModel.ISupportInitialize)(this.pictureBoxHighlightStatus)).EndInit();
 			((System.ComponentModel.ISupportInitialize)(this.pictureBoxResize)).EndInit();
@@ -782,7 +782,7 @@ namespace was.pspf {
 			// ThreadException catches the UI thread, and the catch block handles anything escaping
 			// Run.
 			AppDomain.CurrentDomain.UnhandledException += new UnhandledExceptionEventHandler(OnUnhandledException);
-			Application.ThreadException += new System.Threading.ThreadExceptionEventHandler(OnGuiUnhandedException);
+			Application.ThreadException += new System.Threading.ThreadExceptionEventHandler(OnGuiUnhandledException);
 			try
 			{
 				Application.Run(new PSPFeeder());
@@ -798,7 +798,7 @@ namespace was.pspf {
 			HandleUnhandledException(e.ExceptionObject);
 		}
         
-		private static void OnGuiUnhandedException(object sender, System.Threading.ThreadExceptionEventArgs e)
+		private static void OnGuiUnhandledException(object sender, System.Threading.ThreadExceptionEventArgs e)
 		{
 			HandleUnhandledException(e.Exception);
 		}        
@@ -839,7 +839,7 @@ namespace was.pspf {
 			}
 		}		
 		
-		private void Form1_Load(object sender, System.EventArgs e)
+		private void PSPFeeder_Load(object sender, System.EventArgs e)
 		{
 			// The status highlight stays visible while searching and is hidden by pspConnect.
 			pictureBoxHighlightStatus.Visible = true;
@@ -859,7 +859,7 @@ namespace was.pspf {
 			pictureBoxInternet.Image = _internet_off;
 			pictureBoxContacts.Image = _contacts_off;
 			pictureBoxHi.Image = _hi_off;
-			playDrip();
+			playSwitch();
 		}
 
 
@@ -936,12 +936,12 @@ namespace was.pspf {
 		{
 			setAllRingsOff();
 			pictureBoxHi.Image = _hi_on;
-			cpspfshi1.BringToFront();
-			cpspfshi1.Focus();
+			cpspfHiControl1.BringToFront();
+			cpspfHiControl1.Focus();
 			if(!_pspConnected) showNoPSPFoundWindow();
 		}		
 
-		private void playDrip()
+		private void playSwitch()
 		{
 			System.IO.Stream myStream = Assembly.GetExecutingAssembly().GetManifestResourceStream(typeof(PSPFeeder), "switch.wav");
 			was.utilities.CSound audio = new was.utilities.CSound(myStream);
@@ -1005,14 +1005,14 @@ namespace was.pspf {
 			}
 		}
 
-		private void pictureBox1_MouseDown(object sender, System.Windows.Forms.MouseEventArgs e)
+		private void pictureBoxResize_MouseDown(object sender, System.Windows.Forms.MouseEventArgs e)
 		{
 			_winMoveStart.X = e.X;
 			_winMoveStart.Y = e.Y;
 			_winMove = true;
 		}
 
-		private void pictureBox1_MouseUp(object sender, System.Windows.Forms.MouseEventArgs e)
+		private void pictureBoxResize_MouseUp(object sender, System.Windows.Forms.MouseEventArgs e)
 		{
 			_winMove = false;
 		}
@@ -1022,7 +1022,7 @@ namespace was.pspf {
 		/// event then adds only the offset from the press point: a press at (8,10) and a move to
 		/// (20,10) widens the form by 12. MinimumSize stops shrinking below 830x560.
 		/// </summary>
-		private void pictureBox1_MouseMove(object sender, System.Windows.Forms.MouseEventArgs e)
+		private void pictureBoxResize_MouseMove(object sender, System.Windows.Forms.MouseEventArgs e)
 		{
 			if(_winMove)
 			{

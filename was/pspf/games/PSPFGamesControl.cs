@@ -59,7 +59,7 @@ namespace was.pspf.games
 		private System.Windows.Forms.ContextMenu contextMenuComputerSide;
 		private System.Windows.Forms.MenuItem menuItemRestoreFromPC;
 		private System.Windows.Forms.MenuItem menuItemRestoreAllFromPC;
-		private System.Windows.Forms.MenuItem menuItemDelteFromPC;
+		private System.Windows.Forms.MenuItem menuItemDeleteFromPC;
 		private System.Windows.Forms.MenuItem menuItem8;
 		#endregion
 		#region Constructors etc
@@ -181,7 +181,7 @@ namespace was.pspf.games
 			this.menuItemRestoreFromPC = new System.Windows.Forms.MenuItem();
 			this.menuItemRestoreAllFromPC = new System.Windows.Forms.MenuItem();
 			this.menuItem8 = new System.Windows.Forms.MenuItem();
-			this.menuItemDelteFromPC = new System.Windows.Forms.MenuItem();
+			this.menuItemDeleteFromPC = new System.Windows.Forms.MenuItem();
 			this.panelComputerTop = new System.Windows.Forms.Panel();
 			this.labelDataOnPC = new System.Windows.Forms.Label();
 			this.panelGameSaveDataControls = new System.Windows.Forms.Panel();
@@ -414,7 +414,7 @@ namespace was.pspf.games
 																									 this.menuItemRestoreFromPC,
 																									 this.menuItemRestoreAllFromPC,
 																									 this.menuItem8,
-																									 this.menuItemDelteFromPC});
+																									 this.menuItemDeleteFromPC});
 			this.contextMenuComputerSide.Popup += new System.EventHandler(this.contextMenuComputerSide_Popup);
 			// 
 			// menuItemRestoreFromPC
@@ -435,12 +435,12 @@ namespace was.pspf.games
 			this.menuItem8.Index = 2;
 			this.menuItem8.Text = "-";
 			// 
-			// menuItemDelteFromPC
+			// menuItemDeleteFromPC
 			// 
-			this.menuItemDelteFromPC.Enabled = false;
-			this.menuItemDelteFromPC.Index = 3;
-			this.menuItemDelteFromPC.Text = "Delete";
-			this.menuItemDelteFromPC.Click += new System.EventHandler(this.menuItemDelteFromPC_Click);
+			this.menuItemDeleteFromPC.Enabled = false;
+			this.menuItemDeleteFromPC.Index = 3;
+			this.menuItemDeleteFromPC.Text = "Delete";
+			this.menuItemDeleteFromPC.Click += new System.EventHandler(this.menuItemDeleteFromPC_Click);
 			// 
 			// panelComputerTop
 			// 
@@ -810,7 +810,7 @@ namespace was.pspf.games
 					}
 					else
 					{
-						this.menuItemDelteFromPC.Enabled = true;
+						this.menuItemDeleteFromPC.Enabled = true;
 						this.menuItemRestoreFromPC.Enabled = true;
 						this.buttonDeleteOnComputer.Enabled = true;
 						this.labelrestore.Enabled = true;
@@ -928,14 +928,14 @@ namespace was.pspf.games
 			foreach(string file in files)
 			{
 				// The file's own name, so "C:\x\DATA.BIN" gives "DATA.BIN".
-				string nixtamilfile = Path.GetFileName(file);
+				string fileName = Path.GetFileName(file);
 				try
 				{
-				File.Copy(file,destination + "\\" + nixtamilfile,true);
+				File.Copy(file,destination + "\\" + fileName,true);
 				}
 				catch(System.Exception ex)
 				{
-					MessageBox.Show(this,"Could not copy " + nixtamilfile + ":\r\n" + ex.Message,"Copy failed",MessageBoxButtons.OK,MessageBoxIcon.Error);
+					MessageBox.Show(this,"Could not copy " + fileName + ":\r\n" + ex.Message,"Copy failed",MessageBoxButtons.OK,MessageBoxIcon.Error);
 				}
 			}
 		}
@@ -997,7 +997,7 @@ namespace was.pspf.games
 			{
 				gsp.IsSelected = false;
 			}
-			this.menuItemDelteFromPC.Enabled = false;
+			this.menuItemDeleteFromPC.Enabled = false;
 			this.menuItemRestoreFromPC.Enabled = false;
 			this.buttonDeleteOnComputer.Enabled = false;
 			this.labelrestore.Enabled = false;
@@ -1017,7 +1017,7 @@ namespace was.pspf.games
 
 		private void setGUIPCSideNoSelection()
 		{
-			this.menuItemDelteFromPC.Enabled		= false;
+			this.menuItemDeleteFromPC.Enabled		= false;
 			this.menuItemRestoreFromPC.Enabled		= false;
 			this.buttonDeleteOnComputer.Enabled		= false;
 			this.labelrestore.Enabled				= false;
@@ -1153,9 +1153,9 @@ namespace was.pspf.games
 							{
 								// The number after the four letters of a folder name such as UCES00042.
 								string number = Path.GetFileName(game).Substring(4);
-								int static_number = System.Convert.ToInt32(number);
-								if(greatest < static_number)
-									greatest		= static_number;
+								int folderNumber = System.Convert.ToInt32(number);
+								if(greatest < folderNumber)
+									greatest		= folderNumber;
 							}
 							catch(System.Exception)
 							{
@@ -1218,7 +1218,7 @@ namespace was.pspf.games
 			this.buttonRestoreAll_Click(this,new EventArgs());
 		}
 
-		private void menuItemDelteFromPC_Click(object sender, System.EventArgs e)
+		private void menuItemDeleteFromPC_Click(object sender, System.EventArgs e)
 		{
 			this.buttonDeleteOnComputer_Click(this,new EventArgs());	
 		}

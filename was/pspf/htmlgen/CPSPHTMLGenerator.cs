@@ -80,10 +80,10 @@ namespace was.pspf.htmlgen
 		private string colorToHTMLColor(Color col)
 		{
 			int nColor = col.ToArgb();
-			int fBlue = nColor & 0xFF0000;
+			int fRed = nColor & 0xFF0000;
 			int fGreen = nColor & 0xFF00;
-			int fRed = nColor & 0xFF;
-			int fColor = fBlue | fGreen | fRed;
+			int fBlue = nColor & 0xFF;
+			int fColor = fRed | fGreen | fBlue;
 			string retColor = "#" + fColor.ToString("X6");
 			return retColor;
 		}

@@ -142,7 +142,7 @@ namespace was.pspf.music {
 		private System.Windows.Forms.ProgressBar progressBariTunesCopy;
 		private System.Windows.Forms.ProgressBar progressBarCopy;
 		private CmovableProgressbar cmovableProgressbar1;
-		private System.Windows.Forms.Timer timerGenralPurpose;
+		private System.Windows.Forms.Timer timerGeneralPurpose;
 		private System.Windows.Forms.Label labelTip;
 		private System.Windows.Forms.ContextMenuStrip contextMenuStripTreeView;
 		private System.Windows.Forms.ToolStripMenuItem addFolderToolStripMenuItemTreeView;
@@ -290,7 +290,7 @@ namespace was.pspf.music {
 		}
 
 		/// <summary>
-		/// Only raises a flag. timerGenralPurpose_Tick applies it on the UI thread, at most once
+		/// Only raises a flag. timerGeneralPurpose_Tick applies it on the UI thread, at most once
 		/// per second, so copy-thread callbacks never touch the label directly.
 		/// </summary>
 		private void updateDemoCount() {
@@ -298,7 +298,7 @@ namespace was.pspf.music {
 			_needGUIUpdate = true;
 		}
 
-		private void timerGenralPurpose_Tick(object sender, System.EventArgs e) {
+		private void timerGeneralPurpose_Tick(object sender, System.EventArgs e) {
 			if(!_needGUIUpdate) return;
 			_needGUIUpdate = false;
 			// At zero quota, all controls that add music or folders are disabled.
@@ -405,7 +405,7 @@ namespace was.pspf.music {
             this.panel1 = new System.Windows.Forms.Panel();
             this.labelDemoStatus = new System.Windows.Forms.Label();
             this.label2 = new System.Windows.Forms.Label();
-            this.timerGenralPurpose = new System.Windows.Forms.Timer(this.components);
+            this.timerGeneralPurpose = new System.Windows.Forms.Timer(this.components);
             this.contextMenuStripTreeView = new System.Windows.Forms.ContextMenuStrip(this.components);
             this.addFolderToolStripMenuItemTreeView = new System.Windows.Forms.ToolStripMenuItem();
             this.createFolderToolStripMenuItemTreeView = new System.Windows.Forms.ToolStripMenuItem();
@@ -1150,11 +1150,11 @@ namespace was.pspf.music {
             this.label2.Text = "Add, Play and Delete Music on your PSP.";
             this.label2.TextAlign = System.Drawing.ContentAlignment.MiddleLeft;
             // 
-            // timerGenralPurpose
+            // timerGeneralPurpose
             // 
-            this.timerGenralPurpose.Enabled = true;
-            this.timerGenralPurpose.Interval = 1000;
-            this.timerGenralPurpose.Tick += new System.EventHandler(this.timerGenralPurpose_Tick);
+            this.timerGeneralPurpose.Enabled = true;
+            this.timerGeneralPurpose.Interval = 1000;
+            this.timerGeneralPurpose.Tick += new System.EventHandler(this.timerGeneralPurpose_Tick);
             // 
             // contextMenuStripTreeView
             // 
@@ -1301,10 +1301,10 @@ namespace was.pspf.music {
 			iTunesWrapper.SSelectionSummary ss = new iTunesWrapper.SSelectionSummary();
 			foreach(string s in this.listBoxArtists.SelectedItems) {
 				ArrayList albums = new ArrayList();
-				iTunesWrapper.SSelectionSummary fromips = new iTunesWrapper.SSelectionSummary();
-				_iTunes.getAlbumsByArtist(s, ref albums, ref fromips);
-				ss.NumberOfTracks += fromips.NumberOfTracks;
-				ss.SizeOfSelection += fromips.SizeOfSelection;
+				iTunesWrapper.SSelectionSummary artistSummary = new iTunesWrapper.SSelectionSummary();
+				_iTunes.getAlbumsByArtist(s, ref albums, ref artistSummary);
+				ss.NumberOfTracks += artistSummary.NumberOfTracks;
+				ss.SizeOfSelection += artistSummary.SizeOfSelection;
 				foreach(string album in albums) {
 					if(album != null)
 						this.listBoxAlbums.Items.Add(album);
@@ -1859,8 +1859,8 @@ namespace was.pspf.music {
 			if(cad.ShowDialog() == DialogResult.OK) {
 				// An empty name creates nothing, but the tree is still rebuilt. New folders always
 				// go under _pspMusicRoot, whatever node is selected.
-				if(cad.newFodlerName != null && cad.newFodlerName != "") {
-					Directory.CreateDirectory(_pspMusicRoot + "\\" + cad.newFodlerName);
+				if(cad.newFolderName != null && cad.newFolderName != "") {
+					Directory.CreateDirectory(_pspMusicRoot + "\\" + cad.newFolderName);
 				}
 				populateTreeContent(treeViewPSPMusicFolders.Nodes[0].IsExpanded, treeViewPSPMusicFolders.SelectedNode.Text);
 			}
@@ -1985,7 +1985,7 @@ namespace was.pspf.music {
 		/// <summary>
 		/// The new folder takes the selected folder's last path segment. It is refused if a child
 		/// of the selected node already has that name. It is also refused when no top-level file
-		/// has a music extension; noMusicFiles turns true once one is found.
+		/// has a music extension.
 		/// </summary>
 		private void labelAddFolder_Click(object sender, System.EventArgs e) {
 			folderBrowserDialog1.SelectedPath = Environment.GetFolderPath(Environment.SpecialFolder.MyMusic);
@@ -2003,19 +2003,19 @@ namespace was.pspf.music {
 
 				ArrayList sel = new ArrayList();
 				sel.Add(folderBrowserDialog1.SelectedPath);
-				bool noMusicFiles = false;
+				bool hasMusic = false;
                 if(Directory.Exists(folderBrowserDialog1.SelectedPath)) {
 					string[] files = Directory.GetFiles(folderBrowserDialog1.SelectedPath);
 					foreach(string file in files) {
 						if(System.IO.File.Exists(file)) {
 							if(file.ToLower().EndsWith(".mp3") || file.ToLower().EndsWith(".m4a") || file.ToLower().EndsWith(".ogg") || file.ToLower().EndsWith(".wav") || file.ToLower().EndsWith(".wma")) {
-								noMusicFiles = true;
+								hasMusic = true;
 								break;
 							}
 						}
 					}
                 }
-				if(!noMusicFiles) {
+				if(!hasMusic) {
 					MessageBox.Show("Selected Directory does not contain any suitable music files for use on your PSP.\r\nPlease try another one.", "No music detected", MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
 					return;
 				}

@@ -204,7 +204,7 @@ namespace was.pspf.photos
 			_initialized = true;
 
 			// Initialize a periodic table refresh
-			this.timerRefesh.Enabled = true;
+			this.timerRefresh.Enabled = true;
 			
 			// Prepare tool tip handler.
 			toolTips.SetToolTip(labelCreateFolder,	"Create a new photo folder to your PSP");
@@ -261,7 +261,7 @@ namespace was.pspf.photos
 		private System.Windows.Forms.Timer timerInvalidRenameCorrection;
 		private ComboBox comboBoxView;
 		private ImageList imageListThumbnails;
-		private System.Windows.Forms.Timer timerRefesh;
+		private System.Windows.Forms.Timer timerRefresh;
 		private Splitter splitter2;
 		private Label labelDelete;
 		private Label labelCreateFolder;
@@ -331,7 +331,7 @@ namespace was.pspf.photos
 			this.openFileDialog1 = new System.Windows.Forms.OpenFileDialog();
 			this.folderBrowserDialog1 = new System.Windows.Forms.FolderBrowserDialog();
 			this.timerInvalidRenameCorrection = new System.Windows.Forms.Timer(this.components);
-			this.timerRefesh = new System.Windows.Forms.Timer(this.components);
+			this.timerRefresh = new System.Windows.Forms.Timer(this.components);
 			this.toolTips = new System.Windows.Forms.ToolTip(this.components);
 			this.timerGeneralPurpose = new System.Windows.Forms.Timer(this.components);
 			this.panelTop.SuspendLayout();
@@ -793,10 +793,10 @@ namespace was.pspf.photos
 			this.timerInvalidRenameCorrection.Interval = 500;
 			this.timerInvalidRenameCorrection.Tick += new System.EventHandler(this.timerInvalidRenameCorrection_Tick);
 			// 
-			// timerRefesh
+			// timerRefresh
 			// 
-			this.timerRefesh.Interval = 2000;
-			this.timerRefesh.Tick += new System.EventHandler(this.timerRefesh_Tick);
+			this.timerRefresh.Interval = 2000;
+			this.timerRefresh.Tick += new System.EventHandler(this.timerRefresh_Tick);
 			// 
 			// timerGeneralPurpose
 			// 
@@ -848,7 +848,7 @@ namespace was.pspf.photos
 			populatePhotoTree(true,"PSP Photos");
 
 			// Initialize a periodic table refresh
-			this.timerRefesh.Enabled = true;
+			this.timerRefresh.Enabled = true;
 
 		}
 
@@ -956,18 +956,18 @@ namespace was.pspf.photos
 			}
 
 			listViewPhotos.Items.Clear();
-			string replace = (string)e.Node.Tag;
-			string path;
+			string path = (string)e.Node.Tag;
+			string replace;
 			if(treeViewPhotos.SelectedNode.Text == "PSP Photos")
 			{
-				path = this._pspRootPhotos;
+				replace = this._pspRootPhotos;
 			}
 			else
 			{
-				path = this._pspRootPhotos + @"\" + treeViewPhotos.SelectedNode.Text;
+				replace = this._pspRootPhotos + @"\" + treeViewPhotos.SelectedNode.Text;
 			}
 			// The node's Tag is the directory that actually gets listed.
-			listFileContent(replace, path);
+			listFileContent(path, replace);
 
 
 			// The list selection has just been cleared, so the selection actions are switched off.
@@ -1131,11 +1131,11 @@ namespace was.pspf.photos
 			if(thisDir.ShowDialog() == DialogResult.OK)
 			{
 				// Create the new folder!!!
-				if(thisDir.newFodlerName != null && thisDir.newFodlerName != "")
+				if(thisDir.newFolderName != null && thisDir.newFolderName != "")
 				{
 					// New folders are always created under the photo root, whatever is selected.
 					// An empty name skips creation, but the tree is still rebuilt.
-					Directory.CreateDirectory(_pspRootPhotos + @"\" + thisDir.newFodlerName);
+					Directory.CreateDirectory(_pspRootPhotos + @"\" + thisDir.newFolderName);
 				}
 				populatePhotoTree(treeViewPhotos.Nodes[0].IsExpanded, treeViewPhotos.SelectedNode.Text);
 			}
@@ -1359,7 +1359,7 @@ namespace was.pspf.photos
 				}
 				updateDemoCount();
 				_pathsToDelete.Clear();
-				// The tree is rebuilt by timerRefesh_Tick, up to 2 seconds later.
+				// The tree is rebuilt by timerRefresh_Tick, up to 2 seconds later.
 				_photosUpdated = true;
 			}
 		}
@@ -1369,14 +1369,14 @@ namespace was.pspf.photos
 		/// keeping the expansion state and selection. The timer is stopped while it works and
 		/// restarted afterwards.
 		/// </summary>
-		private void timerRefesh_Tick(object sender, System.EventArgs e)
+		private void timerRefresh_Tick(object sender, System.EventArgs e)
 		{
 			// Provides an Event driven pre thought repaint
 			//
 			// Validating the state / selection in the GUI takes place separately :)
 
 			// Initially the timer....
-			timerRefesh.Enabled = false;
+			timerRefresh.Enabled = false;
 
 			if(this._photosUpdated)
 			{
@@ -1393,7 +1393,7 @@ namespace was.pspf.photos
 			}
 
 			// Finally the timer....
-			timerRefesh.Enabled = true;
+			timerRefresh.Enabled = true;
 
 			if(_isDemo)
 			{
@@ -1879,13 +1879,13 @@ namespace was.pspf.photos
 			}
 			System.Drawing.Point client		= this.listViewPhotos.PointToClient(new Point(e.X, e.Y));
 
-			int WhichIndex					= client.X;
-            int WhichLine					= this.listViewPhotos.PointToClient(new Point(e.Y, e.Y)).Y;
+			int nX					= client.X;
+            int nY					= this.listViewPhotos.PointToClient(new Point(e.Y, e.Y)).Y;
 
 			// Clear any previously tried files which are being deleted...
 			_pathsToDelete.Clear();
 
-			ListViewItem item				= this.listViewPhotos.GetItemAt(WhichIndex, WhichLine);
+			ListViewItem item				= this.listViewPhotos.GetItemAt(nX, nY);
 			IDataObject d					= e.Data;
 			object fileD					= d.GetData(DataFormats.FileDrop);
 			if(fileD != null)
@@ -1945,8 +1945,8 @@ namespace was.pspf.photos
 		{
 			System.Drawing.Point client		= this.treeViewPhotos.PointToClient(new Point(e.X, e.Y));
 
-			int WhichIndex					= client.X;
-            int WhichLine					= this.treeViewPhotos.PointToClient(new Point(e.Y, e.Y)).Y;
+			int nX					= client.X;
+            int nY					= this.treeViewPhotos.PointToClient(new Point(e.Y, e.Y)).Y;
 
 			// Without a device the tree is empty and there is no folder to drop into.
 			if(treeViewPhotos.Nodes.Count == 0)
@@ -1957,7 +1957,7 @@ namespace was.pspf.photos
 			// Clear any previously tried files which are being deleted...
 			_pathsToDelete.Clear();
 
-			TreeNode node					= this.treeViewPhotos.GetNodeAt(WhichIndex, WhichLine);
+			TreeNode node					= this.treeViewPhotos.GetNodeAt(nX, nY);
 			
 			// default to the top level node if no node selected...
 			if(node == null)

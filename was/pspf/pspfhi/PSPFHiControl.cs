@@ -11,7 +11,7 @@ namespace was.pspf.pspfhi
 	/// Hosts a browser that shows the online start page, the upgrade page or the installed help.
 	/// initializeHiControl picks which one.
 	/// </summary>
-	public class pspfshi : System.Windows.Forms.UserControl
+	public class PSPFHiControl : System.Windows.Forms.UserControl
 	{
 		private bool _firstLoaded = false;
 		private string _url;
@@ -20,7 +20,7 @@ namespace was.pspf.pspfhi
 	    private string _currentVersion;
 	    private System.ComponentModel.Container components = null;
 
-		public pspfshi()
+		public PSPFHiControl()
 		{
 			InitializeComponent();
 
@@ -124,7 +124,7 @@ namespace was.pspf.pspfhi
             this.webBrowser.TabIndex = 0;
 
             this.Controls.Add(this.webBrowser);
-            this.Name = "pspfshi";
+            this.Name = "PSPFHiControl";
             this.Size = new System.Drawing.Size(528, 384);
             this.ResumeLayout(false);
 
