@@ -97,7 +97,7 @@ namespace was.customcontrols
       { 
         _maxPos = value;
         if (_maxPos - _minPos > 0)
-          _stepSize = ((float)Width / (float)_maxPos);
+          _stepSize = (float)Width / _maxPos;
       }
     }
 
@@ -339,7 +339,7 @@ namespace was.customcontrols
       // Recomputes pixels per unit so the handle keeps the same position value at the new width;
       // without a maximum the step is left as it is.
       if (_maxPos - _minPos > 0)
-        _stepSize = ((float)Width / (float)_maxPos);
+        _stepSize = (float)Width / _maxPos;
       SetSliderLocation((int)(_stepSize * _currentPos));  
   		Refresh();
   	}
@@ -360,7 +360,6 @@ namespace was.customcontrols
       if (milliseconds <= 0)
         return "";
 
-      millis = (int) (float) milliseconds;
       mins = millis / 60000;
       millis -= mins * 60000; 
 

@@ -213,9 +213,9 @@ namespace was.diskspacemonitor
 					labelFree.Visible = true;
 					labelUsed.Visible = true;
 
-					double percentage = (double)((double)(diskInfo.available) / (double)(diskInfo.total));
+					double percentage = (double)diskInfo.available / diskInfo.total;
 
-					double newMagentaRightEdgeX = (double)(this.Width) * percentage;						// percentage of this control's width
+					double newMagentaRightEdgeX = this.Width * percentage;						// percentage of this control's width
 
 					// Magenta spans the used share. For example, width 188 with 25% free gives 47,
 					// so magenta is 141 pixels wide.

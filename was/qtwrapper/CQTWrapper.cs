@@ -133,11 +133,10 @@ namespace was.qtwrapper
         public int getTrackTime()
         {
             // QT API can leave the app in hung state if allow this next call to proceed while QT
-            // is busy doing something say loading for e.g. it returns error so we need check that first. 
+            // has no movie loaded, so that is checked first.
             
-            string qtstatus = "OK";
             // WORKAROUND FOR CRASH
-            if(qtstatus.IndexOf("Error")<0 && qtstatus.IndexOf("Loading")<0  && axQTActiveXPlugin1.Movie != null )
+            if( axQTActiveXPlugin1.Movie != null )
             {
 
                 int returnValue = 0;
@@ -149,7 +148,7 @@ namespace was.qtwrapper
                     try
                     {
                         // convert return value to milliseconds
-                        returnValue = (int) ConvertToMilliseconds (axQTActiveXPlugin1.Movie.Time);
+                        returnValue = ConvertToMilliseconds (axQTActiveXPlugin1.Movie.Time);
                     }
                     catch( Exception e )
                     {
@@ -175,7 +174,7 @@ namespace was.qtwrapper
             if( axQTActiveXPlugin1.Movie != null )
             {
                 // return value is millisecond
-                return (int) ConvertToMilliseconds( axQTActiveXPlugin1.Movie.Duration );
+                return ConvertToMilliseconds( axQTActiveXPlugin1.Movie.Duration );
             }
             return 0;
         } // getTotalTrackTime()
@@ -665,9 +664,8 @@ namespace was.qtwrapper
             // _timeScale is time units per second, so dividing by 1000 gives units per
             // millisecond, e.g. a scale of 600 gives 0.6. With a scale of 0 the factor is 0, the
             // float division yields infinity or NaN, and the int cast result is undefined.
-            float qtfactor = ((float)_timeScale)/( (float)1000);
-            int converted = (int) ( ((float)timeunit)/ qtfactor );
-            return converted;
+            float qtfactor = (float)_timeScale / 1000;
+            return (int)(timeunit / qtfactor);
         }
 
         // convert the unit millisecond to QT uses
@@ -675,9 +673,8 @@ namespace was.qtwrapper
         {
             // Inverse of ConvertToMilliseconds. With a scale of 600, 2000 ms becomes 1200 units.
             // It returns 0 while no track has set _timeScale.
-            float qtfactor = ((float)_timeScale)/((float)1000);
-            int converted = (int) ( ((float)milliseconds)*qtfactor );
-            return converted;
+            float qtfactor = (float)_timeScale / 1000;
+            return (int)(milliseconds * qtfactor);
         }
 
 

@@ -111,7 +111,7 @@ namespace was.vcard
                                 {
                                     String[] nicknames = data[0].Split(new Char[] { ',' });
 
-                                    vc.NICKNAME = (String[])Array.CreateInstance(typeof(String), nicknames.Length);
+                                    vc.NICKNAME = Array.CreateInstance(typeof(String), nicknames.Length);
 
                                     if (nicknames.Length >= 1)
                                     {
@@ -410,7 +410,7 @@ namespace was.vcard
                                 {
                                     // ORG keeps every ';'-separated part: organisation name
                                     // followed by its units.
-                                    vc.ORG = (String[])Array.CreateInstance(typeof(String), data.Length);
+                                    vc.ORG = Array.CreateInstance(typeof(String), data.Length);
                                     for (int i = 0; i < data.Length; i++)
                                     {
                                         vc.ORG.SetValue(data[i], i);
@@ -559,11 +559,11 @@ namespace was.vcard
 					{
 						line += "TYPE=";
 					}
-					if((int)adr.LocationType != 0)	
+					if(adr.LocationType != 0)	
 					{
 						line = line + adr.LocationType.ToString().ToLower() + ",";
 					}
-					if((int)adr.DeliveryTypeGeo != 0)
+					if(adr.DeliveryTypeGeo != 0)
 					{
 						line = line + adr.DeliveryTypeGeo.ToString().ToLower() + ",";
 					}
@@ -593,11 +593,11 @@ namespace was.vcard
 					{
 						line += "TYPE=";
 					}
-					if((int)ldef.LocationType != 0)	
+					if(ldef.LocationType != 0)	
 					{
 						line = line + ldef.LocationType.ToString().ToLower() + ",";
 					}
-					if((int)ldef.DeliveryTypeGeo != 0)
+					if(ldef.DeliveryTypeGeo != 0)
 					{
 						line = line + ldef.DeliveryTypeGeo.ToString().ToLower() + ",";
 					}
@@ -640,7 +640,7 @@ namespace was.vcard
 					if(tel.IsVideo)			{line += "video,";}
 					if(tel.IsVoice)			{line += "voice,";}
 					if(tel.IsVoiceMessageCapable)	{line += "msg,";}
-					if((int)tel.LocationType != 0)		{line = line + tel.LocationType.ToString().ToLower() + ",";}
+					if(tel.LocationType != 0)		{line = line + tel.LocationType.ToString().ToLower() + ",";}
 
 					line = line.TrimEnd(trimPattern);
 					line = line + ":" + tel.TelephoneNumber;

@@ -460,7 +460,7 @@ namespace was.pspf.addressbook {
 					}
 					if (tel.TelephoneNumber != null)
 					{
-						_output += tel.TelephoneNumber.ToString() + "<br>";
+						_output += tel.TelephoneNumber + "<br>";
 					}
 				}
 				_output += "<br>";

@@ -677,7 +677,6 @@ namespace was.pspf.games
 		{
 			int padding	= 5;
 			string[] savegamefolders;
-			Image gameImage;
 			// If the root is missing, the panel keeps whatever entries it already showed and the
 			// navigation panels keep their state.
 			if(!Directory.Exists(root))
@@ -709,8 +708,7 @@ namespace was.pspf.games
 						bmp = (Bitmap)bitmap.Clone();
 						bitmap.Dispose();
 						fs.Close();
-						gameImage = (Image)bmp;
-						sgd.GameImage = gameImage;
+						sgd.GameImage = bmp;
 					}
 				}
 				catch(Exception)
@@ -760,12 +758,8 @@ namespace was.pspf.games
 			System.Text.ASCIIEncoding ascii = new System.Text.ASCIIEncoding();
 			String str = ascii.GetString(gamename);
 			
-			// A new char[1] holds a single '\0', so Trim removes the NUL padding from both ends of
-			// the fixed-width field.
-			char[] split = new char[1];
-			string trimmedstr;
-			trimmedstr = str.Trim(split);
-			sgd.GameName = trimmedstr;
+			// Trim removes the NUL padding from both ends of the fixed-width field.
+			sgd.GameName = str.Trim('\0');
 			br.Close();
 			fs.Close();
 		}
@@ -1055,8 +1049,7 @@ namespace was.pspf.games
 					panel.GameImage = reader.importedGameData.GameImage;
 					panel.GameSavePath = game;
 					System.IO.FileInfo fi = new FileInfo(game + @"\EBOOT.PBP");
-					long size = fi.Length;
-					panel.GameFileSize = Utilities.formatFileSize(Convert.ToUInt64(size));
+					panel.GameFileSize = Utilities.formatFileSize(Convert.ToUInt64(fi.Length));
 					panel.GameSaveTime = "";
 					panel.Top		= padding;
 					panel.Parent	= this.panelInstalledGames;

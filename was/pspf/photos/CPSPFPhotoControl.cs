@@ -999,11 +999,11 @@ namespace was.pspf.photos
 			imageListSmall.Images.Clear();
 
 			// Prepopulate the image list with folder images..
-			imageListThumbnails.Images.Add((Image)new Bitmap(typeof(CPSPFPhotoControl), "folder.gif"));
-			imageListThumbnails.Images.Add((Image)new Bitmap(typeof(CPSPFPhotoControl), "folder.gif"));
+			imageListThumbnails.Images.Add(new Bitmap(typeof(CPSPFPhotoControl), "folder.gif"));
+			imageListThumbnails.Images.Add(new Bitmap(typeof(CPSPFPhotoControl), "folder.gif"));
 			
-			imageListSmall.Images.Add((Image)new Bitmap(typeof(CPSPFPhotoControl), "folder_small.gif"));
-			imageListSmall.Images.Add((Image)new Bitmap(typeof(CPSPFPhotoControl), "folder_small_open.gif"));
+			imageListSmall.Images.Add(new Bitmap(typeof(CPSPFPhotoControl), "folder_small.gif"));
+			imageListSmall.Images.Add(new Bitmap(typeof(CPSPFPhotoControl), "folder_small_open.gif"));
 
 
 			this.Cursor = Cursors.WaitCursor;
@@ -1047,7 +1047,7 @@ namespace was.pspf.photos
 						numIMages++;
 
 						// Add an icon:
-						imageListSmall.Images.Add((Image)new Bitmap(typeof(CPSPFPhotoControl), "imagedoc.gif"));
+						imageListSmall.Images.Add(new Bitmap(typeof(CPSPFPhotoControl), "imagedoc.gif"));
 
 
 						// Add a thumbnail image ( the bitmap must not be disposed off before getting a clone so )
@@ -1066,7 +1066,7 @@ namespace was.pspf.photos
 							fs.Close();
 							if(bmp != null)
 							{
-								imageListThumbnails.Images.Add((Image)bmp);
+								imageListThumbnails.Images.Add(bmp);
 							}
 							else
 							{
@@ -1578,7 +1578,7 @@ namespace was.pspf.photos
 		private void loadPreviewImage(string path)
 		{
 
-			if(!File.Exists((string)path))
+			if(!File.Exists(path))
 			{
 				return;
 			}
@@ -1588,7 +1588,7 @@ namespace was.pspf.photos
 			try
 			{
 				Bitmap bmp		= null;
-				fs				= new FileStream((string)path, FileMode.Open);
+				fs				= new FileStream(path, FileMode.Open);
 				Bitmap orig		= new Bitmap(fs, false);
 				bmp				= (Bitmap)orig.Clone();
 				orig.Dispose();

@@ -55,7 +55,7 @@ namespace was.pspf.pspfhi
             {
                 // Any failure, including an HTTP error status raised by GetResponse, yields null
                 // and drops any text already read.
-                return (string)null;
+                return null;
             }
             finally
             {

@@ -329,8 +329,7 @@ namespace was.pspf.video
 			{
 				ls_mhlt.trackProtection=true;
 			}
-			iTunesLib.IITFileOrCDTrack fileTrack=null;
-			fileTrack=itTrack as iTunesLib.IITFileOrCDTrack;
+			iTunesLib.IITFileOrCDTrack fileTrack=itTrack as iTunesLib.IITFileOrCDTrack;
 			if(fileTrack!=null)
 			{	ls_mhlt.path=fileTrack.Location;
 				if(ls_mhlt.path!=null)

@@ -151,7 +151,7 @@ namespace was.pspf.games.savegamepanel
 		{
 			set 
 			{
-				_gameImage = (System.Drawing.Image) value;
+				_gameImage = value;
 				pictureBox1.Image = value;
 			}
 			
@@ -216,8 +216,7 @@ namespace was.pspf.games.savegamepanel
 			System.IO.FileInfo fi = new System.IO.FileInfo(saveDataPath + "\\DATA.BIN");
 			
 			// FileInfo.Length is never negative, so the cast to ulong keeps the value.
-			long hiddenLong = fi.Length; 
-			return was.utilities.Utilities.formatFileSize((ulong)hiddenLong);
+			return was.utilities.Utilities.formatFileSize((ulong)fi.Length);
 		}
 
 		/// <summary>
@@ -240,8 +239,6 @@ namespace was.pspf.games.savegamepanel
 		protected override void OnPaint(PaintEventArgs e)
 		{
 			base.OnPaint (e);
-			
-			Graphics g = e.Graphics;
 		}
 		#endregion
 		#region Control events
