@@ -11,7 +11,7 @@ using Xunit;
 
 namespace PSPFeeder.Tests
 {
-	public class LeafPartsTests
+	public class HelperLibraryTests
 	{
 		[Fact]
 		public void VcfIsReadAndWrittenBack()
